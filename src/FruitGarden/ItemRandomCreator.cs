@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FruitGarden
+{
+	/// <summary>
+	/// Builds a 100-slot lookup list where each weight point is one slot, so a uniform pick over
+	/// the list follows the configured weights.
+	/// </summary>
+	public class ItemRandomCreator
+	{
+		private List<GenData> genList;
+		private int colorLimit = 0;
+
+		private List<int> colorFlag;
+		private List<BaseItemData> probabilityMap;
+
+        private static BaseItemData[] itemDatas;
+
+        static ItemRandomCreator()
+        {
+            itemDatas = new BaseItemData[6];
+
+            for (int i = 0; i < itemDatas.Length; i++)
+            {
+                itemDatas[i] = new BaseItemData(0, i, 1);
+            }
+        }
+
+		public ItemRandomCreator(List<GenData> genList, int colorLimit)
+		{
+			this.genList = genList;
+			this.colorLimit = colorLimit;
+			colorFlag = new List<int>();
+			probabilityMap = new List<BaseItemData>();
+
+            InitGenData();
+		}
+
+		private void InitGenData()
+		{
+			// Weights share a budget of 100; an entry beyond what is left is cut down to the
+			// remainder, and later entries get nothing.
+			int remain = 100;
+            colorFlag.Clear();
+            probabilityMap.Clear();
+
+            if (genList != null)
+			{
+				for (int i = 0; i < genList.Count; i++)
+				{
+					var gen = genList[i];
+					var item = new BaseItemData(gen.itemData);
+					if (gen.itemData.id == 0)
+					{
+						// Colour entries at or above the colour limit are dropped and take no
+						// share of the budget.
+						if (gen.itemData.color >= colorLimit)
+                            continue;
+
+                        if (!colorFlag.Contains(gen.itemData.color))
+                            colorFlag.Add(gen.itemData.color);
+					}
+
+					if (remain >= gen.Probability && gen.Probability > 0)
+					{
+						remain -= gen.Probability;
+						for (int x = 0; x < gen.Probability; x++)
+						{
+							probabilityMap.Add(item);
+						}
+					}
+					else if (remain < gen.Probability && remain > 0)
+					{
+						for (int x = 0; x < remain; x++)
+						{
+							probabilityMap.Add(item);
+						}
+
+						remain = 0;
+					}
+				}
+			}
+
+			// Whatever budget the configured entries leave is spread over the colours they did not
+			// name.
+			CreateDeafultData(remain);
+		}
+
+		private void CreateDeafultData(int remain)
+		{
+			if (genList == null)
+            {
+                genList = new List<GenData>();
+            }
+
+            var itemNum = 0;
+			var unFlagColorCount = (colorLimit - colorFlag.Count);
+			if (unFlagColorCount > 0)
+			{
+				// Example: remain 40 with 3 unnamed colours gives 13 slots each, and 1 slot is
+				// left over.
+				itemNum = Mathf.FloorToInt((float)remain / (float)unFlagColorCount);
+			}
+			else
+			{
+				itemNum = Mathf.FloorToInt((float)remain / (float)colorLimit);
+			}
+
+			// When any remainder is left, one extra slot goes to every colour. This includes named
+			// colours, so the list can run past 100 entries.
+			int xx = remain % colorLimit;
+
+			for (int i = 0; i < colorLimit; i++)
+			{
+				if (colorFlag.Contains(i))
+					continue;
+
+				for (int x = 0; x < itemNum; x++)
+				{
+                    probabilityMap.Add(itemDatas[i]);
+				}
+			}
+
+            if (xx > 0)
+            {
+                for (int i = 0; i < colorLimit; i++)
+                {
+                    probabilityMap.Add(itemDatas[i]);
+                }
+            }
+		}
+
+		public BaseItemData GetRandomItemData()
+		{
+			// If the list is empty, Range returns 0 and the index throws.
+			var index = UnityEngine.Random.Range(0, probabilityMap.Count);
+			return probabilityMap[index];
+		}
+	}
+}
