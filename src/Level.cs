@@ -257,12 +257,14 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, IComparable<Level
     }
      
     /// <summary>
-    /// This never returns 0, so two equal levels compare as less-than both ways.
+    /// Orders by level number; equal levels compare as 0.
     /// </summary>
     public int CompareTo(Level other)
     {
         if (m_Level > other.m_Level)
             return 1;
+        if (m_Level == other.m_Level)
+            return 0;
 
         return -1;
     }

@@ -95,7 +95,7 @@ public class LevelSelectPage : GamePage
 
                     // Only jelly goals are drawn by their colour; every other goal uses its
                     // colour-0 sprite.
-                    if (d.itemData.id == (int) EItemType.JELLY)
+                    if (d.itemData.id == (int) ItemType.JELLY)
                     {
                         _img.sprite = ItemFactory.Instance.GetItemSprite(d.itemData.id, d.itemData.color);
                     }
@@ -104,7 +104,7 @@ public class LevelSelectPage : GamePage
                         _img.sprite = ItemFactory.Instance.GetItemSprite(d.itemData.id, 0);
                         // Box and one-way goal icons are shrunk from 68 to 60 so they match the
                         // others visually.
-                        if (d.itemData.id == (int) EItemType.WOODENBOXFIVE || d.itemData.id == (int) EItemType.WOODENBOX || d.itemData.id == (int)EItemType.ONE_WAY_ITEM)
+                        if (d.itemData.id == (int) ItemType.WOODENBOXFIVE || d.itemData.id == (int) ItemType.WOODENBOX || d.itemData.id == (int)ItemType.ONE_WAY_ITEM)
                         {
                             _img.rectTransform.sizeDelta = new Vector2(60, 60);
                         }

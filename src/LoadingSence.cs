@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using System.Collections;
@@ -61,6 +62,7 @@ public class LoadingSence : MonoBehaviour, INeedPreLoad
 
         EventManager.main.Subscribe(OnLoadingSenceProcessArgs.EventId, OnLoadingSence);
         Initialize();
+        StartLoadSenceAsync();
     }
 
     public void StartLoadSenceAsync()

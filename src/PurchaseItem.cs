@@ -10,15 +10,15 @@ public class PurchaseItem : View
     /// nothing.
     /// </summary>
     static readonly Dictionary<string,string> SkuMap = new Dictionary<string, string>{
-        {"coins.100","YOUR_SKU_PREFIX.coins.0099"},
-        {"coins.525","YOUR_SKU_PREFIX.coins.0499"},
-        {"coins.1100","YOUR_SKU_PREFIX.coins.0999"},
-        {"coins.2400","YOUR_SKU_PREFIX.coins.1999"},
-        {"coins.5200","YOUR_SKU_PREFIX.coins.3999"},
-        {"coins.9800","YOUR_SKU_PREFIX.coins.6999"},
-        {"gift.0099","YOUR_SKU_PREFIX.gift.0099"},
-        {"gift.0999","YOUR_SKU_PREFIX.gift.0999"},
-        {"gift.4999","YOUR_SKU_PREFIX.gift.4999"},
+        {"coins.100","g7_cpar1806001.coins.0099"},
+        {"coins.525","g7_cpar1806001.coins.0499"},
+        {"coins.1100","g7_cpar1806001.coins.0999"},
+        {"coins.2400","g7_cpar1806001.coins.1999"},
+        {"coins.5200","g7_cpar1806001.coins.3999"},
+        {"coins.9800","g7_cpar1806001.coins.6999"},
+        {"gift.0099","g7_cpar1806001.gift.0099"},
+        {"gift.0999","g7_cpar1806001.gift.0999"},
+        {"gift.4999","g7_cpar1806001.gift.4999"},
     };
 
     [SerializeField]

@@ -86,9 +86,11 @@ public class RankItemData : IComparable<RankItemData>
 				dataList[i].rank = (i + 1).ToString();
 			}
 			
-			// myDataInList is null when the player was not already listed; this line then throws
+			// A listed `other` keeps its new rank; otherwise it takes its old row's rank. When the
+			// player was neither listed nor entered now, myDataInList is null: this line then throws
 			// and the catch returns the list with ranks already set, leaving other.rank unchanged.
-			other.rank = myDataInList.rank;
+			if (!dataList.Contains(other))
+				other.rank = myDataInList.rank;
 			
             return dataList;
         }

@@ -21,12 +21,13 @@ namespace FruitGarden {
 
                 if (id == (int) ItemType.GENERATOR_ITEM) {
                     List<Item> emptyItemList = new List<Item>();
-                    // Up to genCnt (3) random squares from pieces with id 0 are picked; the same
-                    // square can be picked twice since the list is not trimmed.
+                    // Up to genCnt (3) distinct random squares from pieces with id 0 are picked;
+                    // each picked one leaves the list.
                     List<Item> itemList = LevelManager.Instance.GetAllItemByID(0, false);
                     for (int i = genCnt; i > 0 && itemList.Count > 0; i --) {                        
                         int index = UnityEngine.Random.Range(0, itemList.Count);
                         Square square = itemList[index].square;
+                        itemList.RemoveAt(index);
                         Item newItem = ItemFactory.Instance.CreateItem(new BaseItemData((int)ItemType.MATCH, 5, 1));
                         newItem.SetOrder(20);
 

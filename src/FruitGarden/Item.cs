@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Debugger;
 using UnityEngine.Events;
 
 namespace FruitGarden {

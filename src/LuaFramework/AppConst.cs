@@ -1,0 +1,11 @@
+namespace LuaFramework
+{
+    // Build-wide switches.
+    public static class AppConst
+    {
+        /// <summary>
+        /// When true every level shows as open (level list and map); off in the game.
+        /// </summary>
+        public static bool LevelDebugMode = false;
+    }
+}

@@ -1,0 +1,5 @@
+// A command registered with AppFacade.RegisterCommand; a new instance runs for each message of its name.
+public interface ICommand
+{
+    void Execute(IMessage message);
+}

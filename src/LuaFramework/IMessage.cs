@@ -1,0 +1,7 @@
+// The message interface of the LuaFramework pattern: a named message with an optional body.
+public interface IMessage
+{
+    string Name { get; }
+
+    object Body { get; set; }
+}

@@ -1,0 +1,9 @@
+// Records that ads are removed and tells the SDK.
+public class RemoveADCommand : ICommand
+{
+    public void Execute(IMessage message)
+    {
+        InitScript.SetRemoveAds(true);
+        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(SDKMsgID.RemoveAds);
+    }
+}

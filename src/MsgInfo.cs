@@ -1,0 +1,12 @@
+// A message to the native SDK: its id and data (sent as JSON).
+public class MsgInfo
+{
+    public int ID;
+    public object data;
+
+    public MsgInfo(int id, object data)
+    {
+        this.ID = id;
+        this.data = data;
+    }
+}

@@ -1,0 +1,7 @@
+// The lives state: counted lives (Normal, also called Limit) or an unlimited period.
+public enum PowerState
+{
+    Normal,
+    UnLimit,
+    Limit = Normal,
+}

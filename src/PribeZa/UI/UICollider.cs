@@ -1,0 +1,9 @@
+namespace PribeZa.UI
+{
+    // Whether a page has a background that blocks the input behind it.
+    public enum UICollider
+    {
+        None,
+        WithBg,
+    }
+}

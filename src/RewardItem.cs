@@ -1,0 +1,12 @@
+// One reward: its kind and amount (unlimited lives in minutes).
+public class RewardItem
+{
+    public readonly RewardType type;
+    public int count;
+
+    public RewardItem(RewardType type, int count)
+    {
+        this.type = type;
+        this.count = count;
+    }
+}

@@ -1,0 +1,11 @@
+// The kinds of reward the shop, the login reward and the win page grant.
+public enum RewardType
+{
+    Coin,
+    Hammer,
+    Cross,
+    Colorful,
+    AllProp,
+    UnLimitPower,
+    RemoveAD,
+}

@@ -1,0 +1,7 @@
+// The states of a login reward cell: a past day, a day to come, today's.
+public static class StateList
+{
+    public const int DISABLE = 0;
+    public const int DEFAULT = 1;
+    public const int FINISH = 2;
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using PribeZa.UI;
+using UnityEngine;
+
+// The show and hide animation of a page's view: a short fade of the view's CanvasGroup, then the
+// callback and the owning page's OnShowAnimationCompleted / OnHideAnimationCompleted. A newer play
+// supersedes one still running: the older one's completion is dropped.
+public class UIAnimation : MonoBehaviour
+{
+    private int m_PlayCount;
+
+    public void PlayShowAnimation(Action callback)
+    {
+        int play = ++m_PlayCount;
+        CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
+        canvasGroup.alpha = 0;
+        canvasGroup.DOFade(1, TTUIPage.HIDE_TIME).OnComplete(() =>
+        {
+            if (play != m_PlayCount)
+            {
+                return;
+            }
+            if (callback != null)
+            {
+                callback();
+            }
+            GamePage owner = FindOwner();
+            if (owner != null)
+            {
+                owner.OnShowAnimationCompleted();
+            }
+        });
+    }
+
+    public void PlayHideAnimation(Action callback)
+    {
+        int play = ++m_PlayCount;
+        CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
+        canvasGroup.DOFade(0, TTUIPage.HIDE_TIME).OnComplete(() =>
+        {
+            if (play != m_PlayCount)
+            {
+                return;
+            }
+            if (callback != null)
+            {
+                callback();
+            }
+            GamePage owner = FindOwner();
+            if (owner != null)
+            {
+                owner.OnHideAnimationCompleted();
+            }
+            // The view is hidden by now; it shows at full opacity when shown again.
+            canvasGroup.alpha = 1;
+        });
+    }
+
+    /// <summary>
+    /// The page whose view this is.
+    /// </summary>
+    private GamePage FindOwner()
+    {
+        foreach (KeyValuePair<string, TTUIPage> pair in TTUIPage.allPages)
+        {
+            if (pair.Value.gameObject == gameObject)
+            {
+                return pair.Value as GamePage;
+            }
+        }
+        return null;
+    }
+}
