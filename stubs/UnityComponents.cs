@@ -144,6 +144,10 @@ namespace UnityEngine
         [System.NonSerialized]
         private float endTime = -1f;
 
+        // The objects the clip turns on (set in the view), as a clip's active curve would.
+        [SerializeField]
+        private GameObject[] activates;
+
         public bool isPlaying
         {
             get { return Time.time < endTime; }
@@ -152,6 +156,13 @@ namespace UnityEngine
         public bool Play()
         {
             endTime = Time.time + ClipLength;
+            if (activates != null)
+            {
+                foreach (GameObject go in activates)
+                {
+                    go.SetActive(true);
+                }
+            }
             return true;
         }
     }

@@ -273,7 +273,7 @@ namespace FruitGarden
             won = true;
             int level = data.level;
             InitScript.SetStarCount(level, Mathf.Max(InitScript.GetStarCount(level), GetCurrentStarCount()));
-            if (level + 1 > InitScript.GetCurrentLevel())
+            if (level + 1 > InitScript.GetCurrentLevel() && level < InitScript.GetMaxLevel())
             {
                 InitScript.SetCurrentLevel(level + 1);
             }
