@@ -13,32 +13,20 @@ public class UIAnimation : MonoBehaviour
 
     public void PlayShowAnimation(Action callback)
     {
-        int play = ++m_PlayCount;
-        CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
-        canvasGroup.alpha = 0;
-        canvasGroup.DOFade(1, TTUIPage.HIDE_TIME).OnComplete(() =>
-        {
-            if (play != m_PlayCount)
-            {
-                return;
-            }
-            if (callback != null)
-            {
-                callback();
-            }
-            GamePage owner = FindOwner();
-            if (owner != null)
-            {
-                owner.OnShowAnimationCompleted();
-            }
-        });
+        GetComponent<CanvasGroup>().alpha = 0;
+        Play(1, callback, true);
     }
 
     public void PlayHideAnimation(Action callback)
     {
+        Play(0, callback, false);
+    }
+
+    private void Play(float alpha, Action callback, bool show)
+    {
         int play = ++m_PlayCount;
         CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
-        canvasGroup.DOFade(0, TTUIPage.HIDE_TIME).OnComplete(() =>
+        canvasGroup.DOFade(alpha, TTUIPage.HIDE_TIME).OnComplete(() =>
         {
             if (play != m_PlayCount)
             {
@@ -49,11 +37,15 @@ public class UIAnimation : MonoBehaviour
                 callback();
             }
             GamePage owner = FindOwner();
-            if (owner != null)
+            if (owner != null && show)
+            {
+                owner.OnShowAnimationCompleted();
+            }
+            else if (owner != null)
             {
                 owner.OnHideAnimationCompleted();
             }
-            // The view is hidden by now; it shows at full opacity when shown again.
+            // A hidden view shows at full opacity when it is shown again.
             canvasGroup.alpha = 1;
         });
     }

@@ -56,11 +56,11 @@ namespace UnityEngine
             File.WriteAllText(FilePath, root.ToString(Formatting.Indented));
         }
 
-        /// <summary>Reads the file (ints stay ints, numbers with a fraction are floats).</summary>
+        /// <summary>Reads the file (ints stay ints, numbers with a fraction are floats, dates stay strings).</summary>
         internal static void LoadFile()
         {
             if (!File.Exists(FilePath)) return;
-            JObject root = JObject.Parse(File.ReadAllText(FilePath));
+            JObject root = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(FilePath), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
             foreach (KeyValuePair<string, JToken> pair in root)
             {
                 switch (pair.Value.Type)

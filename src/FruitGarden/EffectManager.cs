@@ -60,6 +60,8 @@ namespace FruitGarden
             {
                 Play("Colorful", Vector3.Lerp(from.transform.position, square.transform.position, 0.5f), null, COLORFUL_TIME);
             }
+            // The board stays busy until the callback's chain of crushes releases it.
+            LevelManager.Instance.SetTweenFlag(true);
             StartCoroutine(CallLater(COLORFUL_TIME, onDone));
         }
 

@@ -4,24 +4,18 @@ using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TaskPage : TTUIPage
+public class TaskPage : PribeZa.UI.CloseOnlyPage
 {
-    public TaskPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-    {
-    }
-
-    public override void Awake(GameObject go)
-    {
-        base.Awake(go);
-        transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-    }
 }
 
 namespace PribeZa.UI
 {
-    public class SettingsPage : TTUIPage
+    /// <summary>
+    /// A pop-up whose view only has its close button.
+    /// </summary>
+    public class CloseOnlyPage : TTUIPage
     {
-        public SettingsPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
+        public CloseOnlyPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
         {
         }
 
@@ -32,68 +26,27 @@ namespace PribeZa.UI
         }
     }
 
-    public class NewComerPackagePage : TTUIPage
+    public class SettingsPage : CloseOnlyPage
     {
-        public NewComerPackagePage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-        {
-        }
-
-        public override void Awake(GameObject go)
-        {
-            base.Awake(go);
-            transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-        }
     }
 
-    public class StarsRewardsPage : TTUIPage
+    public class NewComerPackagePage : CloseOnlyPage
     {
-        public StarsRewardsPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-        {
-        }
-
-        public override void Awake(GameObject go)
-        {
-            base.Awake(go);
-            transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-        }
     }
 
-    public class RatePage : TTUIPage
+    public class StarsRewardsPage : CloseOnlyPage
     {
-        public RatePage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-        {
-        }
-
-        public override void Awake(GameObject go)
-        {
-            base.Awake(go);
-            transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-        }
     }
 
-    public class RemoveADPage : TTUIPage
+    public class RatePage : CloseOnlyPage
     {
-        public RemoveADPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-        {
-        }
-
-        public override void Awake(GameObject go)
-        {
-            base.Awake(go);
-            transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-        }
     }
 
-    public class SmallLevelPage : TTUIPage
+    public class RemoveADPage : CloseOnlyPage
     {
-        public SmallLevelPage() : base(UIType.PopUp, UIMode.DoNothing, UICollider.None)
-        {
-        }
+    }
 
-        public override void Awake(GameObject go)
-        {
-            base.Awake(go);
-            transform.Find("Frame/Button-Close").GetComponent<Button>().onClick.AddListener(Hide);
-        }
+    public class SmallLevelPage : CloseOnlyPage
+    {
     }
 }

@@ -374,6 +374,7 @@ namespace PribeZa.UI
                     {
                         animator_close.enabled = true;
                     }
+                    ButtonDoScaleShow(current_retry);
                     ButtonDoScaleShow(current_close);
                     CheckDoGuide();
                     if(CheckShowRemoveADPage())

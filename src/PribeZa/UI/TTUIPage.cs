@@ -98,14 +98,7 @@ namespace PribeZa.UI
 
         public static void ShowPage<T>() where T : TTUIPage, new()
         {
-            string name = typeof(T).Name;
-            TTUIPage page;
-            if (!allPages.TryGetValue(name, out page))
-            {
-                page = new T();
-                allPages.Add(name, page);
-            }
-            page.Show();
+            GetPage<T>().Show();
         }
 
         public static void ClosePage<T>() where T : TTUIPage
@@ -129,16 +122,19 @@ namespace PribeZa.UI
         }
 
         /// <summary>
-        /// The page of that class, or null when it was never shown.
+        /// The page of that class; a page never shown is made here, without a view, so that callers
+        /// can ask whether it is active.
         /// </summary>
-        public static T GetPage<T>() where T : TTUIPage
+        public static T GetPage<T>() where T : TTUIPage, new()
         {
+            string name = typeof(T).Name;
             TTUIPage page;
-            if (allPages.TryGetValue(typeof(T).Name, out page))
+            if (!allPages.TryGetValue(name, out page))
             {
-                return page as T;
+                page = new T();
+                allPages.Add(name, page);
             }
-            return null;
+            return page as T;
         }
 
         /// <summary>
