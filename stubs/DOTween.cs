@@ -11,7 +11,7 @@ namespace DG.Tweening
     // Curves of the eases the code names; each runs from 0 to 1.
     public enum Ease { Linear, OutQuad, OutBack, OutBounce, InOutExpo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
 
     public abstract class Tween
     {
@@ -24,7 +24,6 @@ namespace DG.Tweening
         internal bool complete;
         internal bool killed;
         internal bool paused;
-        internal bool autoKill = true; // kept as set; nothing here replays a finished tween
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         internal TweenCallback onUpdate;
@@ -252,13 +251,6 @@ namespace DG.Tweening
             return new Tweener(null, false, duration, () => from = getter(),
                 e => setter((int)Math.Round(from + (endValue - from) * e)));
         }
-
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
-        {
-            float from = 0;
-            return new Tweener(null, false, duration, () => from = getter(),
-                e => setter(from + (endValue - from) * e));
-        }
     }
 
     public static class ShortcutExtensions
@@ -297,13 +289,12 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 from = Vector3.zero;
             return new Tweener(target, true, duration, () => from = target.position, e =>
             {
-                Vector3 p = Lerp(from, endValue, e);
-                target.position = snapping ? new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z)) : p;
+                target.position = Lerp(from, endValue, e);
             });
         }
 
@@ -381,7 +372,6 @@ namespace DG.Tweening
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
         {
-            t.autoKill = autoKillOnCompletion;
             return t;
         }
     }

@@ -110,7 +110,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return m_Delegates; }
-            set { m_Delegates = value; }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)

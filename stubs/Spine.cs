@@ -7,7 +7,6 @@ namespace Spine
 {
     public class TrackEntry
     {
-        internal string name;
         internal bool loop;
         internal float time;
 
@@ -28,7 +27,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { trackIndex = trackIndex, name = animationName, loop = loop };
+            var entry = new TrackEntry { trackIndex = trackIndex, loop = loop };
             tracks[trackIndex] = entry;
             return entry;
         }
@@ -87,13 +86,5 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : MonoBehaviour
     {
-        private Spine.AnimationState state = new Spine.AnimationState();
-
-        public Spine.AnimationState AnimationState { get { return state; } }
-
-        private void Update()
-        {
-            state.Update(Time.deltaTime);
-        }
     }
 }

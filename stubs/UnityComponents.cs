@@ -137,25 +137,14 @@ namespace UnityEngine
         }
     }
 
-    // Play runs the clip for a short simulated time.
     public class Animation : Behaviour
     {
-        private const float ClipLength = 0.5f;
-        [System.NonSerialized]
-        private float endTime = -1f;
-
         // The objects the clip turns on (set in the view), as a clip's active curve would.
         [SerializeField]
         private GameObject[] activates;
 
-        public bool isPlaying
-        {
-            get { return Time.time < endTime; }
-        }
-
         public bool Play()
         {
-            endTime = Time.time + ClipLength;
             if (activates != null)
             {
                 foreach (GameObject go in activates)

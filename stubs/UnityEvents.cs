@@ -41,16 +41,6 @@ namespace UnityEngine.Events
             runtime.Add(call);
         }
 
-        private protected void RemoveCall(Delegate call)
-        {
-            runtime.RemoveAll(d => d.Equals(call));
-        }
-
-        public void RemoveAllListeners()
-        {
-            runtime.Clear();
-        }
-
         // Persistent listeners first, then a snapshot of the run-time ones (as Unity orders them).
         private protected Delegate[] InvokePersistent(object[] args)
         {
@@ -102,7 +92,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke()
         {
             foreach (var call in InvokePersistent(new object[0]))
@@ -115,7 +104,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0)
         {
             foreach (var call in InvokePersistent(new object[] { arg0 }))
@@ -127,8 +115,6 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (var call in InvokePersistent(new object[] { arg0, arg1 }))

@@ -75,9 +75,9 @@ namespace UnityEngine.UI
     // Holds the layout settings only; children are not arranged.
     public class GridLayoutGroup : MonoBehaviour
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Corner { UpperLeft }
+        public enum Axis { Horizontal }
+        public enum Constraint { FixedColumnCount = 1 }
 
         public Vector2 cellSize = new Vector2(100, 100);
         public Corner startCorner;
