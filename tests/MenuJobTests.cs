@@ -132,12 +132,12 @@ public class MenuJobTests
         Assert.Equal("boss_normal", sprite(3));
         Assert.Equal("level_highlighting", sprite(4));
         Assert.Equal("level_disable", sprite(5));
-        Assert.True(Scene.Shown("Buttons/4/LevelButton(Clone)/effect_rotation_glow(Clone)"));
-        Assert.True(Scene.Shown("Buttons/1/LevelButton(Clone)/StarRoot/star2"));
-        Assert.False(Scene.Shown("Buttons/1/LevelButton(Clone)/StarRoot/star3"));
-        Assert.False(Scene.Shown("Buttons/3/LevelButton(Clone)/number"));
+        Assert.True(Scene.Shown("Location1/Buttons/4/LevelButton(Clone)/effect_rotation_glow(Clone)"));
+        Assert.True(Scene.Shown("Location1/Buttons/1/LevelButton(Clone)/StarRoot/star2"));
+        Assert.False(Scene.Shown("Location1/Buttons/1/LevelButton(Clone)/StarRoot/star3"));
+        Assert.False(Scene.Shown("Location1/Buttons/3/LevelButton(Clone)/number"));
 
-        Scene.Click("Buttons/4/LevelButton(Clone)");
+        Scene.Click("Location1/Buttons/4/LevelButton(Clone)");
         Assert.Equal("Level - 4", Scene.Text("LevelSelectPage(Clone)/Frame/Tittle/Text"));
 
         Scene.Reset();
@@ -145,7 +145,7 @@ public class MenuJobTests
         InitScript.SetCurrentLevel(4);
         Scene.SaveLivesFullIn(1500);
         Scene.Start("LoginPage");
-        Scene.Click("Buttons/2/LevelButton(Clone)");
+        Scene.Click("Location1/Buttons/2/LevelButton(Clone)");
         Assert.True(Scene.Shown("LifePage(Clone)") && !Scene.Shown("LevelSelectPage(Clone)"));
     }
 
@@ -156,7 +156,7 @@ public class MenuJobTests
         InitScript.SetContinueLoginRewardGot(DateTime.Now, true);
         InitScript.SetCurrentLevel(2);
         Scene.Start("LoginPage");
-        Scene.Click("Buttons/2/LevelButton(Clone)");
+        Scene.Click("Location1/Buttons/2/LevelButton(Clone)");
         Assert.Equal("Level - 2", Scene.Text("LevelSelectPage(Clone)/Frame/Tittle/Text"));
         Assert.Equal("3", Scene.Text("LevelSelectPage(Clone)/Frame/Collect/Root/target(Clone)/num"));
         Assert.False(Scene.Shown("LevelTopBarPage(Clone)") || Scene.Shown("LevelLeftBarPage(Clone)"));
@@ -166,7 +166,7 @@ public class MenuJobTests
         Assert.Equal("5", Scene.Text("LifeBar/life_text"));
         Assert.True(Scene.Shown("LevelLeftBarPage(Clone)/Task"));
 
-        Scene.Click("Buttons/2/LevelButton(Clone)");
+        Scene.Click("Location1/Buttons/2/LevelButton(Clone)");
         Scene.Click("LevelSelectPage(Clone)/Frame/Button-Play");
         Assert.Equal(4, PowerManager.main.CurrentPowerCount);
         Assert.Equal("2", Scene.Text("GiftPage(Clone)/Frame/tittle/LevelText"));
