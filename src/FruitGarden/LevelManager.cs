@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PribeZa.UI;
+using DG.Tweening;
 
 namespace FruitGarden
 {
@@ -340,6 +341,33 @@ namespace FruitGarden
                     page.Refresh();
                 }
             }
+        }
+
+        /// <summary>
+        /// Destroys a middle or bottom piece once, as CoverItem does for covers: the board is busy,
+        /// the piece counts (unless it counts itself), shrinks and goes back to the pool.
+        /// </summary>
+        public void DestroyItem(Item item)
+        {
+            if (item.destroying)
+            {
+                return;
+            }
+            item.destroying = true;
+
+            GameState = GameState.DESTROYING;
+
+            AppFacade.Instance.SendMessageCommand("ItemDestroy", item);
+
+            if (!(item is INotNeedCollectOnDestroy))
+            {
+                AddItemDestroyData(item.baseData);
+            }
+
+            item.transform.DOScale(Vector3.zero, Item.DESTROY_TIME).OnComplete(delegate
+            {
+                item.Release();
+            });
         }
 
         /// <summary>

@@ -1,6 +1,4 @@
 // Base of the pieces in a square's middle layer (fruit, rainbow, generator, butterfly).
-using UnityEngine;
-using DG.Tweening;
 
 namespace FruitGarden
 {
@@ -36,25 +34,7 @@ namespace FruitGarden
 
         public override void Destroy(bool es = true, float delay = 0f)
         {
-            if (destroying)
-            {
-                return;
-            }
-            destroying = true;
-
-            LevelManager.Instance.GameState = GameState.DESTROYING;
-
-            AppFacade.Instance.SendMessageCommand("ItemDestroy", this);
-
-            if (!(this is INotNeedCollectOnDestroy))
-            {
-                LevelManager.Instance.AddItemDestroyData(baseData);
-            }
-
-            transform.DOScale(Vector3.zero, DESTROY_TIME).OnComplete(delegate
-            {
-                Release();
-            });
+            LevelManager.Instance.DestroyItem(this);
         }
     }
 }
