@@ -330,8 +330,9 @@ public class PowerManager : MonoBehaviour
                         end = true;
                     }
                 }
-                // A full refill or more still remaining means the player is at zero power.
-                if (secondtimer * PLAYER_POWER_RECOVER >= maxsecond)
+                // More than a full refill still remaining (a clock set back) means the player is at
+                // zero power with a fresh full refill from now.
+                if ((fullDate - now).TotalSeconds > maxsecond)
                 {
                     leftNextSecond = PLAYER_POWER_RECOVER;
                     nextRecoverDate = DateTime.Now.AddSeconds(PLAYER_POWER_RECOVER);
@@ -344,7 +345,8 @@ public class PowerManager : MonoBehaviour
                     leftNextSecond = (int)(fullDate - DateTime.Now).TotalSeconds % PLAYER_POWER_RECOVER;
                     nextRecoverDate = DateTime.Now.AddSeconds(leftNextSecond);
                     SetPowerCount(recoverCount);
-                    NoteRecoverDate(DateTime.Now.AddSeconds(secondtimer * PLAYER_POWER_RECOVER));
+                    // The saved full date stays as it was, so a restart loses no recovery time.
+                    NoteRecoverDate(fullDate);
                 }
             }
 

@@ -22,19 +22,24 @@ public class LivesRuleTests
     /// <summary>
     /// Lives are full at the saved date, one coming back each 300 s before it: 700 s to go is 2
     /// lives and the next in 100 s (PowerManager's own example). Read after the first 1 s tick,
-    /// whose count takes up to 2 s off.
+    /// whose count takes up to 2 s off. A start keeps a saved full date that is at most a full
+    /// refill away, so a restart loses no time; a later one (a clock set back) becomes a full refill.
     /// </summary>
     [Theory]
-    [InlineData(700, 2, 100)]
-    [InlineData(5000, 0, 300)]
-    [InlineData(-60, 5, 300)]
-    public void LivesFromSavedFullDate(int secondsToFull, int lives, int nextLifeIn)
+    [InlineData(700, 2, 100, 700)]
+    [InlineData(1250, 0, 50, 1250)]
+    [InlineData(5000, 0, 300, 1500)]
+    [InlineData(-60, 5, 300, 0)]
+    public void LivesFromSavedFullDate(int secondsToFull, int lives, int nextLifeIn, int fullInAfterStart)
     {
         Scene.Reset();
         Scene.SaveLivesFullIn(secondsToFull);
         Scene.Start(run: 1.1f);
         Assert.Equal(lives, PowerManager.main.CurrentPowerCount);
         Assert.InRange(PowerManager.main.LeftNextSecond, nextLifeIn - 2, nextLifeIn);
+        DateTime full = PowerManager.main.GetDateFromStore(PowerManager.KEY_POWER_YEAR, PowerManager.KEY_POWER_MONTH,
+            PowerManager.KEY_POWER_DAY, PowerManager.KEY_POWER_HOUR, PowerManager.KEY_POWER_MINUTE, PowerManager.KEY_POWER_SECOND, 0);
+        Assert.InRange((full - DateTime.Now).TotalSeconds, fullInAfterStart - 3, fullInAfterStart + 1);
     }
 
     [Fact]
