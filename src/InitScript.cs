@@ -114,6 +114,14 @@ public static class InitScript
     }
 
     /// <summary>
+    /// Records the star reward at index (0..2) of the level group as taken.
+    /// </summary>
+    public static void SetStarRewardHasGet(int group, int index)
+    {
+        PlayerPrefs.SetInt(KEY_STAR_REWARD + group + "." + index, 1);
+    }
+
+    /// <summary>
     /// Records the day's login reward as taken (or not) on that date, with the login day it was for.
     /// </summary>
     public static void SetContinueLoginRewardGot(DateTime date, bool got)

@@ -111,11 +111,32 @@ public class MenuJobTests
         Assert.True(Scene.Shown(group + "Levels/Level10/level/boss"));
         Assert.Equal(4f / 60, Scene.Find(group + "StarRewards/slider").GetComponent<Slider>().value, 5);
 
-        Scene.Click(group + "StarRewards/gift1/close");
-        Assert.True(Scene.Shown("StarsRewardsPage(Clone)"));
-        Scene.Click("StarsRewardsPage(Clone)/Frame/Button-Close");
         Scene.Click(group + "Levels/Level3/level");
         Assert.Equal("3", Scene.Text("GiftPage(Clone)/Frame/tittle/LevelText"));
+    }
+
+    /// <summary>A star gift: too few stars offer no Get; with the stars it is claimed once and stays open.</summary>
+    [Fact]
+    public void Job06_StarGiftClaimedOnce()
+    {
+        Scene.Reset();
+        for (int level = 1; level <= 7; level++) InitScript.SetStarCount(level, 3);
+        Scene.LevelList(8);
+        string gifts = "GameLevelPage(Clone)/Scroll/content/LevelPage1/StarRewards/";
+        Scene.Click(gifts + "gift2/close");
+        Assert.Equal("40", Scene.Text("StarsRewardsPage(Clone)/Frame/need/Text"));
+        Assert.Equal("21", Scene.Text("StarsRewardsPage(Clone)/Frame/stars/Text"));
+        Assert.False(Scene.Shown("StarsRewardsPage(Clone)/Frame/Button-Get"));
+        Scene.Click("StarsRewardsPage(Clone)/Frame/Button-Close");
+
+        Scene.Click(gifts + "gift1/close");
+        Scene.Click("StarsRewardsPage(Clone)/Frame/Button-Get");
+        Assert.Equal(50, InitScript.GetCoinsCount());
+        Assert.Equal("50", Scene.Text("GetPropPage(Clone)/CoinsRoot/coins/Text"));
+        Scene.Click("GetPropPage(Clone)/trigger");
+        Assert.Equal("50", Scene.Text("CoinBar/coin_text"));
+        Assert.False(Scene.Shown(gifts + "gift1/close"));
+        Assert.True(Scene.Shown(gifts + "gift1/open"));
     }
 
     [Fact]

@@ -1,9 +1,10 @@
-// Pages that only open and close: each view has a close button (Frame/Button-Close). TaskPage is
-// global, as the left bar names it without the namespace.
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// A page that only opens and closes; global, as the left bar names it without the namespace.
+/// </summary>
 public class TaskPage : PribeZa.UI.CloseOnlyPage
 {
 }
@@ -11,7 +12,7 @@ public class TaskPage : PribeZa.UI.CloseOnlyPage
 namespace PribeZa.UI
 {
     /// <summary>
-    /// A pop-up whose view only has its close button.
+    /// A pop-up whose view only has its close button (Frame/Button-Close).
     /// </summary>
     public class CloseOnlyPage : TTUIPage
     {
@@ -31,10 +32,6 @@ namespace PribeZa.UI
     }
 
     public class NewComerPackagePage : CloseOnlyPage
-    {
-    }
-
-    public class StarsRewardsPage : CloseOnlyPage
     {
     }
 
