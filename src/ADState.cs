@@ -1,4 +1,6 @@
-// Asks the native SDK which ads and offers are ready.
+/// <summary>
+/// Asks the native SDK which ads and offers are ready.
+/// </summary>
 public static class ADState
 {
     public static bool hasMore()

@@ -1,4 +1,6 @@
-// Values handed from one page to the next.
+/// <summary>
+/// Values handed from one page to the next.
+/// </summary>
 public static class DataNode
 {
     /// <summary>

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-// Calls the handlers subscribed to an event id when an event of that id is fired.
+/// <summary>
+/// Calls the handlers subscribed to an event id when an event of that id is fired.
+/// </summary>
 public class EventManager : Manager
 {
     private static EventManager _main;

@@ -2,8 +2,10 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-// The newcomer package (gift.0099): offered for 48 hours from the player's first start until it is
-// bought.
+/// <summary>
+/// The newcomer package (gift.0099): offered for 48 hours from the player's first start until it is
+/// bought.
+/// </summary>
 public class GiftPackageComponent : MonoBehaviour
 {
     private const string KEY_FIRST_START = "GiftPackageComponent.FirstStart";

@@ -2,8 +2,10 @@ using System;
 using FruitGarden;
 using UnityEngine;
 
-// Game-wide hooks: the button click sound, and events when a piece is hit from inside (crushed) or
-// from outside (by a neighbour).
+/// <summary>
+/// Game-wide hooks: the button click sound, and events when a piece is hit from inside (crushed) or
+/// from outside (by a neighbour).
+/// </summary>
 public static class GlobalDelegate
 {
     public static event Action<Item> ItemInterCrashed;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// The head images rank rows pick from; its view (Prefabs/HeadImage) is made at start-up.
+/// <summary>
+/// The head images rank rows pick from; its view (Prefabs/HeadImage) is made at start-up.
+/// </summary>
 public class HeadImage : MonoBehaviour
 {
     private static HeadImage _main;

@@ -3,7 +3,9 @@ using System.Globalization;
 using FruitGarden;
 using UnityEngine;
 
-// The player's saved progress and purchases, kept in PlayerPrefs.
+/// <summary>
+/// The player's saved progress and purchases, kept in PlayerPrefs.
+/// </summary>
 public static class InitScript
 {
     private const string KEY_CURRENT_LEVEL = "InitScript.CurrentLevel";

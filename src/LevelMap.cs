@@ -1,8 +1,10 @@
-// The world map: a column of MapLocation sections (Prefabs/MapLocation) placed end to end, each
-// next section joined at the previous one's nextLocationConnector; only sections in view are kept.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The world map: a column of MapLocation sections (Prefabs/MapLocation) placed end to end, each
+/// next section joined at the previous one's nextLocationConnector; only sections in view are kept.
+/// </summary>
 public class LevelMap : MonoBehaviour
 {
     public static LevelMap main;

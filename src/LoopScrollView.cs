@@ -1,9 +1,11 @@
-// The scrolling list the level list and the rank page use: one copy of the item view per entry,
-// laid out top to bottom under the list's "content" child.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The scrolling list the level list and the rank page use: one copy of the item view per entry,
+/// laid out top to bottom under the list's "content" child.
+/// </summary>
 public class LoopScrollView : MonoBehaviour
 {
     /// <summary>

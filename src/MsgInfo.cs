@@ -1,4 +1,6 @@
-// A message to the native SDK: its id and data (sent as JSON).
+/// <summary>
+/// A message to the native SDK: its id and data (sent as JSON).
+/// </summary>
 public class MsgInfo
 {
     public int ID;

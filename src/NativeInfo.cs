@@ -1,4 +1,6 @@
-// Where the SDK shows a native ad (id 17): position and size.
+/// <summary>
+/// Where the SDK shows a native ad (id 17): position and size.
+/// </summary>
 public class NativeInfo
 {
     public float x;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-// Marks where a page shows a native ad: the object's position and its rect's size.
+/// <summary>
+/// Marks where a page shows a native ad: the object's position and its rect's size.
+/// </summary>
 public class NativePosition : MonoBehaviour
 {
     public Vector2 NativePos

@@ -1,4 +1,6 @@
-// Fired by PowerManager when the number of lives changes.
+/// <summary>
+/// Fired by PowerManager when the number of lives changes.
+/// </summary>
 public class OnPowerCountChanged : BaseEventArgs
 {
     public static readonly int EventId = typeof(OnPowerCountChanged).GetHashCode();

@@ -1,4 +1,6 @@
-// Fired by PowerManager when the lives state switches between counted and unlimited.
+/// <summary>
+/// Fired by PowerManager when the lives state switches between counted and unlimited.
+/// </summary>
 public class OnPowerStateChanged : BaseEventArgs
 {
     public static readonly int EventId = typeof(OnPowerStateChanged).GetHashCode();

@@ -1,4 +1,6 @@
-// Fired by PowerManager each second while lives refill: the seconds until the next life.
+/// <summary>
+/// Fired by PowerManager each second while lives refill: the seconds until the next life.
+/// </summary>
 public class OnPowerTimerChanged : BaseEventArgs
 {
     public static readonly int EventId = typeof(OnPowerTimerChanged).GetHashCode();

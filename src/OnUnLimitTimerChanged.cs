@@ -1,4 +1,6 @@
-// Fired by PowerManager each second of an unlimited-lives period: the seconds left.
+/// <summary>
+/// Fired by PowerManager each second of an unlimited-lives period: the seconds left.
+/// </summary>
 public class OnUnLimitTimerChanged : BaseEventArgs
 {
     public static readonly int EventId = typeof(OnUnLimitTimerChanged).GetHashCode();

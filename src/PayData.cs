@@ -1,4 +1,6 @@
-// The pay statistics sent to the SDK after a purchase (id 43).
+/// <summary>
+/// The pay statistics sent to the SDK after a purchase (id 43).
+/// </summary>
 public class PayData
 {
     public int ID;

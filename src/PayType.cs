@@ -1,4 +1,6 @@
-// The kinds of offer the SDK is asked about.
+/// <summary>
+/// The kinds of offer the SDK is asked about.
+/// </summary>
 public enum PayType
 {
     FreeCoins,

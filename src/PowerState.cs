@@ -1,4 +1,6 @@
-// The lives state: counted lives (Normal, also called Limit) or an unlimited period.
+/// <summary>
+/// The lives state: counted lives (Normal, also called Limit) or an unlimited period.
+/// </summary>
 public enum PowerState
 {
     Normal,

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 
-// Follows what is loading before the game starts. Each frame until all is done it reports the mean
-// progress of the items (a done item counts 1) as OnLoadingSenceProcessArgs and "PreloadProgress";
-// when all are done it sends "PreloadComplete" once.
+/// <summary>
+/// Follows what is loading before the game starts. Each frame until all is done it reports the mean
+/// progress of the items (a done item counts 1) as OnLoadingSenceProcessArgs and "PreloadProgress";
+/// when all are done it sends "PreloadComplete" once.
+/// </summary>
 public class PreLoadManager : Manager
 {
     private static PreLoadManager _main;

@@ -1,6 +1,8 @@
 namespace FruitGarden
 {
-    // The props the player owns and uses on the board.
+    /// <summary>
+    /// The props the player owns and uses on the board.
+    /// </summary>
     public enum PropType
     {
         HAMMER,

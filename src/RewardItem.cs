@@ -1,4 +1,6 @@
-// One reward: its kind and amount (unlimited lives in minutes).
+/// <summary>
+/// One reward: its kind and amount (unlimited lives in minutes).
+/// </summary>
 public class RewardItem
 {
     public readonly RewardType type;

@@ -1,4 +1,6 @@
-// The kinds of reward the shop, the login reward and the win page grant.
+/// <summary>
+/// The kinds of reward the shop, the login reward and the win page grant.
+/// </summary>
 public enum RewardType
 {
     Coin,

@@ -1,4 +1,6 @@
-// The data of most SDK messages and of the SDK's answers (Resp: 1 done, 0 not).
+/// <summary>
+/// The data of most SDK messages and of the SDK's answers (Resp: 1 done, 0 not).
+/// </summary>
 public class SDKData
 {
     public int ID;

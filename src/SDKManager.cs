@@ -1,7 +1,9 @@
 using Newtonsoft.Json;
 
-// Talks to the native SDK: sends messages (data as JSON) and handles its answers: a paid purchase
-// grants its goods, an interstitial gift's answer goes to the pages as "InterstitialGiftResp".
+/// <summary>
+/// Talks to the native SDK: sends messages (data as JSON) and handles its answers: a paid purchase
+/// grants its goods, an interstitial gift's answer goes to the pages as "InterstitialGiftResp".
+/// </summary>
 public class SDKManager : Manager
 {
     private const int PURCHASE_ID = 39;

@@ -1,5 +1,7 @@
-// The ids of the named SDK messages. (The code also sends literal ids: 3 rewarded video, 5 close native
-// ad, 17 show native ad, 39 purchase, 43 pay statistics.)
+/// <summary>
+/// The ids of the named SDK messages. (The code also sends literal ids: 3 rewarded video, 5 close
+/// native ad, 17 show native ad, 39 purchase, 43 pay statistics.)
+/// </summary>
 public static class SDKMsgID
 {
     public const int ShowMore = 10;

@@ -1,4 +1,6 @@
-// Game-wide settings: the icons of the reward kinds.
+/// <summary>
+/// Game-wide settings: the icons of the reward kinds.
+/// </summary>
 public static class Settings
 {
     /// <summary>

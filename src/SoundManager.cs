@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Plays the music and the sound effects. Whether each is on is kept in PlayerPrefs (on at first); the
-// settings are static because the home screen reads them before the managers exist.
+/// <summary>
+/// Plays the music and the sound effects. Whether each is on is kept in PlayerPrefs (on at first); the
+/// settings are static because the home screen reads them before the managers exist.
+/// </summary>
 public class SoundManager : Manager
 {
     private const string KEY_SOUND_EFFECT = "SoundManager.SoundEffect";

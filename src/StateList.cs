@@ -1,4 +1,6 @@
-// The states of a login reward cell: a past day, a day to come, today's.
+/// <summary>
+/// The states of a login reward cell: a past day, a day to come, today's.
+/// </summary>
 public static class StateList
 {
     public const int DISABLE = 0;

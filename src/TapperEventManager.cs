@@ -1,5 +1,7 @@
-// Sends the game's analytics events through the SDK (message SDKMsgID.Event: the event's name in
-// stringValue, its number, if any, in intValue).
+/// <summary>
+/// Sends the game's analytics events through the SDK (message SDKMsgID.Event: the event's name in
+/// stringValue, its number, if any, in intValue).
+/// </summary>
 public class TapperEventManager : Manager
 {
     public void SendEvent(string name)

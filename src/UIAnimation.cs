@@ -4,9 +4,11 @@ using DG.Tweening;
 using PribeZa.UI;
 using UnityEngine;
 
-// The show and hide animation of a page's view: a short fade of the view's CanvasGroup, then the
-// callback and the owning page's OnShowAnimationCompleted / OnHideAnimationCompleted. A newer play
-// supersedes one still running: the older one's completion is dropped.
+/// <summary>
+/// The show and hide animation of a page's view: a short fade of the view's CanvasGroup, then the
+/// callback and the owning page's OnShowAnimationCompleted / OnHideAnimationCompleted. A newer play
+/// supersedes one still running: the older one's completion is dropped.
+/// </summary>
 public class UIAnimation : MonoBehaviour
 {
     private int m_PlayCount;

@@ -1,6 +1,8 @@
 namespace AdjsutTapper
 {
-    // How an analytics event is counted: a plain event or one carrying revenue.
+    /// <summary>
+    /// How an analytics event is counted: a plain event or one carrying revenue.
+    /// </summary>
     public enum MarkType
     {
         Event,

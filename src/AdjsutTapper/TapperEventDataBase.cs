@@ -1,6 +1,8 @@
 namespace AdjsutTapper
 {
-    // Base of an analytics event's settings: how it is counted and the event's id with the service.
+    /// <summary>
+    /// Base of an analytics event's settings: how it is counted and the event's id with the service.
+    /// </summary>
     public class TapperEventDataBase
     {
         public readonly MarkType markType;

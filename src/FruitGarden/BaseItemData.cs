@@ -1,9 +1,11 @@
-// Piece data as the level files and the code hand it around: a piece, a weighted piece for random
-// filling and a level goal.
 using System.Collections.Generic;
 
 namespace FruitGarden
 {
+    /// <summary>
+    /// Piece data as the level files and the code hand it around; GenData (a weighted piece for
+    /// random filling) and TargetData (a level goal) carry it.
+    /// </summary>
     public class BaseItemData
     {
         public int id;

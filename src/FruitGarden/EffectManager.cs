@@ -1,5 +1,3 @@
-// Plays the board's effects: each is a placeholder view from Resources/Effects that removes itself
-// after its time; callbacks run when the effect ends.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +5,10 @@ using UnityEngine;
 
 namespace FruitGarden
 {
+    /// <summary>
+    /// Plays the board's effects: each is a placeholder view from Resources/Effects that removes
+    /// itself after its time; callbacks run when the effect ends.
+    /// </summary>
     public class EffectManager : MonoBehaviour
     {
         private const float PARTICLE_TIME = 0.5f;

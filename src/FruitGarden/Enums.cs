@@ -1,5 +1,3 @@
-// Board enums and names: item data ids, special kinds, gift cell types, crash and eliminate kinds,
-// game states and effect names.
 namespace FruitGarden
 {
     /// <summary>

@@ -1,7 +1,9 @@
-// Marker: a piece whose destroy is not counted by LevelManager.AddItemDestroyData (it counts its
-// goal itself).
 namespace FruitGarden
 {
+    /// <summary>
+    /// Marker: a piece whose destroy is not counted by LevelManager.AddItemDestroyData (it counts
+    /// its goal itself).
+    /// </summary>
     public interface INotNeedCollectOnDestroy
     {
     }

@@ -1,6 +1,8 @@
-// One entry of Resources/Config/ItemConfig.json (keyed by item data id).
 namespace FruitGarden
 {
+    /// <summary>
+    /// One entry of Resources/Config/ItemConfig.json (keyed by item data id).
+    /// </summary>
     public class ItemConfig
     {
         /// <summary>

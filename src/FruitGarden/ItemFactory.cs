@@ -1,9 +1,11 @@
-// Makes board pieces from their data (view from ItemConfig) and keeps released ones for reuse.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace FruitGarden
 {
+    /// <summary>
+    /// Makes board pieces from their data (view from ItemConfig) and keeps released ones for reuse.
+    /// </summary>
     public class ItemFactory : MonoBehaviour
     {
         private static ItemFactory instance;

@@ -1,9 +1,10 @@
-// One level as stored in Resources/Levels/<n>.json, the message body that carries it, and the
-// running score and goals of the level being played.
 using System.Collections.Generic;
 
 namespace FruitGarden
 {
+    /// <summary>
+    /// One level as stored in Resources/Levels/N.json (N the level number).
+    /// </summary>
     public class LevelData
     {
         public int level;
@@ -24,6 +25,9 @@ namespace FruitGarden
         public LevelGuideData guide;
     }
 
+    /// <summary>
+    /// The message body that carries a level.
+    /// </summary>
     public class LevelInfo
     {
         public LevelData data;

@@ -1,5 +1,3 @@
-// Runs the level being played: builds the board, takes swaps, carries out the special clears,
-// counts score and goals, and ends the level with a win.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,6 +6,10 @@ using DG.Tweening;
 
 namespace FruitGarden
 {
+    /// <summary>
+    /// Runs the level being played: builds the board, takes swaps, carries out the special clears,
+    /// counts score and goals, and ends the level with a win.
+    /// </summary>
     public class LevelManager : MonoBehaviour
     {
         private static LevelManager instance;

@@ -1,18 +1,14 @@
-// Base of the pieces in a square's middle layer (fruit, rainbow, generator, butterfly).
-
-namespace FruitGarden
-{
-    public class MiddleItem : Item
-    {
-        protected override string typeName
-        {
-            get
-            {
+namespace FruitGarden {
+    /// <summary>
+    /// Base of the pieces in a square's middle layer (fruit, rainbow, generator, butterfly).
+    /// </summary>
+    public class MiddleItem : Item {
+        protected override string typeName {
+            get {
                 return _typeName;
             }
 
-            set
-            {
+            set {
                 _typeName = value;
             }
         }
@@ -21,10 +17,8 @@ namespace FruitGarden
         /// Clears the square's middle slot only when it still points to this piece, then the object
         /// goes back to the pool.
         /// </summary>
-        public override void Release()
-        {
-            if (square != null && square.MiddleItem == this)
-            {
+        public override void Release() {
+            if (square != null && square.MiddleItem == this) {
                 square.MiddleItem = null;
             }
             destroying = false;
@@ -32,8 +26,7 @@ namespace FruitGarden
             ItemFactory.Instance.Release(baseData.id, this.gameObject);
         }
 
-        public override void Destroy(bool es = true, float delay = 0f)
-        {
+        public override void Destroy(bool es = true, float delay = 0f) {
             LevelManager.Instance.DestroyItem(this);
         }
     }

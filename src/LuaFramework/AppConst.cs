@@ -1,6 +1,8 @@
 namespace LuaFramework
 {
-    // Build-wide switches.
+    /// <summary>
+    /// Build-wide switches.
+    /// </summary>
     public static class AppConst
     {
         /// <summary>

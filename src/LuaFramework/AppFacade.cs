@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The game's facade: creates the managers, keeps them by name, runs commands and sends messages to the
-// registered views.
+/// <summary>
+/// The game's facade: creates the managers, keeps them by name, runs commands and sends messages to the
+/// registered views.
+/// </summary>
 public class AppFacade
 {
     private static AppFacade _instance;

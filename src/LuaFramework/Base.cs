@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// Base of views and managers: reaches the sound and SDK managers through AppFacade. The managers are
-// looked up on each use, so a view always reaches the live ones (none before StartUp).
+/// <summary>
+/// Base of views and managers: reaches the sound and SDK managers through AppFacade. The managers are
+/// looked up on each use, so a view always reaches the live ones (none before StartUp).
+/// </summary>
 public class Base : MonoBehaviour
 {
     protected SoundManager SoundManager

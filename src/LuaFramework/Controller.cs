@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using PribeZa.UI;
 
-// Delivers messages to the views registered for their names. A view registered twice for a name gets
-// a message once; a destroyed MonoBehaviour view, or a page whose view was destroyed, is dropped and
-// never called.
+/// <summary>
+/// Delivers messages to the views registered for their names. A view registered twice for a name gets
+/// a message once; a destroyed MonoBehaviour view, or a page whose view was destroyed, is dropped and
+/// never called.
+/// </summary>
 public class Controller
 {
     private static Controller _instance;

@@ -1,4 +1,7 @@
-// A command registered with AppFacade.RegisterCommand; a new instance runs for each message of its name.
+/// <summary>
+/// A command registered with AppFacade.RegisterCommand; a new instance runs for each message of its
+/// name.
+/// </summary>
 public interface ICommand
 {
     void Execute(IMessage message);

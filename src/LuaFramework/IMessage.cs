@@ -1,4 +1,6 @@
-// The message interface of the LuaFramework pattern: a named message with an optional body.
+/// <summary>
+/// The message interface of the LuaFramework pattern: a named message with an optional body.
+/// </summary>
 public interface IMessage
 {
     string Name { get; }

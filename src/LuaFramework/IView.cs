@@ -1,4 +1,6 @@
-// A receiver of messages, registered with Controller.Instance.RegisterViewCommand.
+/// <summary>
+/// A receiver of messages, registered with Controller.Instance.RegisterViewCommand.
+/// </summary>
 public interface IView
 {
     void OnMessage(IMessage message);

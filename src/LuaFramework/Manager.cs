@@ -1,4 +1,6 @@
-// Base of the managers AppFacade.StartUp creates on the GameManager object.
+/// <summary>
+/// Base of the managers AppFacade.StartUp creates on the GameManager object.
+/// </summary>
 public class Manager : Base
 {
 }

@@ -1,4 +1,6 @@
-// A message sent through AppFacade.SendMessageCommand to commands and registered views.
+/// <summary>
+/// A message sent through AppFacade.SendMessageCommand to commands and registered views.
+/// </summary>
 public class Message : IMessage
 {
     private string m_Name;

@@ -1,4 +1,6 @@
-// Records that ads are removed and tells the SDK.
+/// <summary>
+/// Records that ads are removed and tells the SDK.
+/// </summary>
 public class RemoveADCommand : ICommand
 {
     public void Execute(IMessage message)

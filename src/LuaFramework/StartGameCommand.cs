@@ -1,8 +1,10 @@
 using FruitGarden;
 using PribeZa.UI;
 
-// "StartGame" (body: the level number): hides the home screen, shows the gift box page and hands it
-// the level to start.
+/// <summary>
+/// "StartGame" (body: the level number): hides the home screen, shows the gift box page and hands it
+/// the level to start.
+/// </summary>
 public class StartGameCommand : ICommand
 {
     public void Execute(IMessage message)

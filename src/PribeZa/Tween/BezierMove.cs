@@ -1,4 +1,3 @@
-// Moves its object from one point to another along a curved (quadratic Bezier) path.
 using System;
 using UnityEngine;
 
@@ -9,6 +8,9 @@ namespace PribeZa.Tween
         Point2Point,
     }
 
+    /// <summary>
+    /// Moves its object from one point to another along a curved (quadratic Bezier) path.
+    /// </summary>
     public class BezierMove : MonoBehaviour
     {
         private Vector3 from;

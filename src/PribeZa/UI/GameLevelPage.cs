@@ -1,10 +1,13 @@
-// The level list (HomePage's Play): groups of 20 levels (Prefabs/LevelPage) in a LoopScrollView,
-// scrolled to the group of the current level, with the top and left bars and the daily login reward.
 using FruitGarden;
 using UnityEngine;
 
 namespace PribeZa.UI
 {
+    /// <summary>
+    /// The level list (HomePage's Play): groups of 20 levels (Prefabs/LevelPage) in a
+    /// LoopScrollView, scrolled to the group of the current level, with the top and left bars and
+    /// the daily login reward.
+    /// </summary>
     public class GameLevelPage : TTUIPage
     {
         /// <summary>

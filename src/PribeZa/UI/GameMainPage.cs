@@ -1,11 +1,13 @@
-// The world map (LoginPage's Play): a LevelMap of MapLocation sections in the scene, made afresh
-// each time the page shows and removed when a game starts; with the top and left bars and the daily
-// login reward.
 using FruitGarden;
 using UnityEngine;
 
 namespace PribeZa.UI
 {
+    /// <summary>
+    /// The world map (LoginPage's Play): a LevelMap of MapLocation sections in the scene, made
+    /// afresh each time the page shows and removed when a game starts; with the top and left bars
+    /// and the daily login reward.
+    /// </summary>
     public class GameMainPage : TTUIPage
     {
         LevelMap map;

@@ -1,4 +1,3 @@
-// Page shown while a level is played: one slot per goal (icon and count left), kept current.
 using System.Collections.Generic;
 using FruitGarden;
 using UnityEngine;
@@ -6,6 +5,9 @@ using UnityEngine.UI;
 
 namespace PribeZa.UI
 {
+    /// <summary>
+    /// Page shown while a level is played: one slot per goal (icon and count left), kept current.
+    /// </summary>
     public class GamePlayPage : GamePage
     {
         private GameObject targetObj;

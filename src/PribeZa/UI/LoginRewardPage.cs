@@ -1,10 +1,12 @@
-// The daily login reward: the seven-day calendar (LoginRewardManager in the view) with today's cell
-// marked; Get grants today's rewards, Double (when a video is ready) grants them twice.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace PribeZa.UI
 {
+    /// <summary>
+    /// The daily login reward: the seven-day calendar (LoginRewardManager in the view) with today's
+    /// cell marked; Get grants today's rewards, Double (when a video is ready) grants them twice.
+    /// </summary>
     public class LoginRewardPage : TTUIPage
     {
         LoginRewardManager manager;

@@ -1,10 +1,12 @@
-// The rank page: the top list from Config/Rank merged with the player's own entry, as RankItem rows
-// in a LoopScrollView.
 using System.Collections.Generic;
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The rank page: the top list from Config/Rank merged with the player's own entry, as RankItem
+/// rows in a LoopScrollView.
+/// </summary>
 public class RankPage : TTUIPage
 {
     /// <summary>

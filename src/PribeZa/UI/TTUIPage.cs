@@ -3,9 +3,11 @@ using UnityEngine;
 
 namespace PribeZa.UI
 {
-    // A page of the game's UI: a plain object with a view loaded from Resources "UI/<class name>" and
-    // put under TTUIRoot's layer for its type. Each page class has one instance, made the first time it
-    // is shown and kept in allPages by class name; its view is loaded again when it was destroyed.
+    /// <summary>
+    /// A page of the game's UI: a plain object with a view loaded from Resources "UI/" + its class
+    /// name and put under TTUIRoot's layer for its type. Each page class has one instance, made the first time it
+    /// is shown and kept in allPages by class name; its view is loaded again when it was destroyed.
+    /// </summary>
     public class TTUIPage : IView
     {
         /// <summary>

@@ -2,8 +2,10 @@ using UnityEngine;
 
 namespace PribeZa.UI
 {
-    // The "UIRoot" object the pages' views live under, with the Normal, Fixed and PopUp layers (in that
-    // order, so pop-ups come last) and the UI camera. Made on first use and made again when destroyed.
+    /// <summary>
+    /// The "UIRoot" object the pages' views live under, with the Normal, Fixed and PopUp layers (in that
+    /// order, so pop-ups come last) and the UI camera. Made on first use and made again when destroyed.
+    /// </summary>
     public class TTUIRoot : MonoBehaviour
     {
         private static TTUIRoot m_Instance;

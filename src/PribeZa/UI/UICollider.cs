@@ -1,6 +1,8 @@
 namespace PribeZa.UI
 {
-    // Whether a page has a background that blocks the input behind it.
+    /// <summary>
+    /// Whether a page has a background that blocks the input behind it.
+    /// </summary>
     public enum UICollider
     {
         None,

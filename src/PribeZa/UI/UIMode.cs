@@ -1,6 +1,8 @@
 namespace PribeZa.UI
 {
-    // What showing a page does to the others: nothing, or close every other active page.
+    /// <summary>
+    /// What showing a page does to the others: nothing, or close every other active page.
+    /// </summary>
     public enum UIMode
     {
         DoNothing,

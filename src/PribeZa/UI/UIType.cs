@@ -1,6 +1,8 @@
 namespace PribeZa.UI
 {
-    // The layer of TTUIRoot a page's view goes under: Normal pages, Fixed bars, PopUp windows on top.
+    /// <summary>
+    /// The layer of TTUIRoot a page's view goes under: Normal pages, Fixed bars, PopUp windows on top.
+    /// </summary>
     public enum UIType
     {
         Normal,
