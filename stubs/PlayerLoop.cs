@@ -462,7 +462,7 @@ namespace UnityEngine.SceneManagement
     /// <summary>No scene files exist: loading only changes the active scene's name once activated.</summary>
     public static class SceneManager
     {
-        internal const string FirstScene = "Main";
+        internal const string FirstScene = "";
         internal static string s_ActiveScene = FirstScene;
 
         public static AsyncOperation LoadSceneAsync(string sceneName)

@@ -1,5 +1,5 @@
-// The rules of lives (PowerManager) that jobs 7, 8, 9, 11 and 20 rest on: lives worked out from the
-// saved date, unlimited periods added and ended, and the lives page's layouts.
+// Lives over time (PowerManager) and the rules the map, level select, bars and lives page rest on:
+// lives worked out from the saved date, unlimited periods added and ended, the lives page's layouts.
 using System;
 using System.Threading;
 using UnityEngine;
@@ -76,6 +76,7 @@ public class LivesRuleTests
         SaveUnlimited(-7200, 2);
         Scene.LevelList();
         Assert.Equal("∞", Scene.Text("LifeBar/life_text"));
+        Assert.Matches("^00:00:0[0-2]$", Scene.Text("LifeBar/time_text"));
         Thread.Sleep(2500);
         Host.Run(1.1f);
         Assert.Equal(PowerState.Normal, PowerManager.main.PowerState);

@@ -1,5 +1,5 @@
-// One test per job of JOBS.md that runs without the board (1-15, 20, 22, 23), each through the
-// first commit's code as the scene joins it.
+// One test per job that runs without the board (the screens, bars, pages, shop, rewards, data
+// loading and buttons), each through the game's code as the scene joins it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -300,14 +300,7 @@ public class MenuJobTests
     public void Job13_RewardsPage()
     {
         Scene.Reset();
-        Scene.LevelList(rewardTaken: false);
-        Scene.Click("LoginRewardPage(Clone)/Frame/Button-Get");
-        string cell = "GetPropPage(Clone)/RewardRoot/items/RewardItem(Clone)";
-        Assert.Equal("x50", Scene.Text(cell + "/num/Text"));
-        Assert.Equal("coin", Scene.Find(cell + "/Icon").GetComponent<Image>().overrideSprite.name);
-        Scene.Click("GetPropPage(Clone)/trigger");
-        Assert.False(Scene.Shown("GetPropPage(Clone)"));
-
+        Scene.LevelList();
         GetPropPage.ShowGetCoinsPage(120);
         Host.Run(1);
         Assert.Equal("120", Scene.Text("GetPropPage(Clone)/CoinsRoot/coins/Text"));
@@ -317,6 +310,9 @@ public class MenuJobTests
         Host.Run(1);
         Assert.True(Scene.Shown("GetPropPage(Clone)/PropRoot/cross"));
         Assert.False(Scene.Shown("GetPropPage(Clone)/PropRoot/hammer") || Scene.Shown("GetPropPage(Clone)/CoinsRoot"));
+        Scene.Click("GetPropPage(Clone)/trigger");
+        Assert.False(Scene.Shown("GetPropPage(Clone)"));
+        Assert.True(Scene.Shown("LifeBar"));
     }
 
     [Theory]
@@ -336,6 +332,7 @@ public class MenuJobTests
         Assert.False(Scene.Shown("LoginRewardPage(Clone)"));
         Assert.Equal(coins, InitScript.GetCoinsCount());
         Assert.Equal("x" + coins, Scene.Text("RewardItem(Clone)/num/Text"));
+        Assert.Equal("coin", Scene.Find("RewardItem(Clone)/Icon").GetComponent<Image>().overrideSprite.name);
         Assert.Equal(twice ? 1 : 0, Scene.Calls(3).Count);
         Assert.True(InitScript.IsTodayLoginRewardGot());
 
@@ -365,23 +362,6 @@ public class MenuJobTests
         Scene.Click("RankPage(Clone)/Frame/Button-Close");
         Scene.Click("LevelLeftBarPage(Clone)/Rank");
         Assert.Equal(head, InitScript.GetPlayerHeadImageIndex("p1"));
-    }
-
-    [Fact]
-    public void Job20_LivesFromSavedDateAndUnlimited()
-    {
-        Scene.Reset();
-        Scene.SaveLivesFullIn(700);
-        Scene.LevelList();
-        Assert.Equal("2", Scene.Text("LifeBar/life_text"));
-        Assert.Matches("^01:[34][0-9]$", Scene.Text("LifeBar/time_text"));
-
-        PowerManager.main.AddUnLimitTime(90);
-        Host.Run(1);
-        Assert.Equal("∞", Scene.Text("LifeBar/life_text"));
-        Assert.Matches("^01:29:5[0-9]$", Scene.Text("LifeBar/time_text"));
-        Scene.Click("LifeBar");
-        Assert.Equal("∞", Scene.Text("LifePage(Clone)/Frame/Icon/Text"));
     }
 
     [Fact]

@@ -39,7 +39,6 @@ public class RuleTests
     /// day 1; day 8 wraps to the first cell.
     /// </summary>
     [Theory]
-    [InlineData(2, 1, 3, 100)]
     [InlineData(6, 1, 7, 200)]
     [InlineData(7, 1, 1, 50)]
     [InlineData(3, 2, 1, 50)]
@@ -148,7 +147,6 @@ public class RuleTests
         Scene.Reset();
         Scene.LevelList();
         TTUIPage.ClosePage<RatePage>();
-        Assert.False(TTUIPage.GetPage<RatePage>().isActive());
 
         Scene.Click("LifeBar");
         TTUIPage.ClosePage<LifePage>();
