@@ -69,6 +69,11 @@ namespace UnityEngine
             {
                 return slider.value.ToString("0.00", CultureInfo.InvariantCulture);
             }
+            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            if (sprite != null && sprite.sprite != null)
+            {
+                return "[sprite " + sprite.sprite.name + "]";
+            }
             return null;
         }
     }
