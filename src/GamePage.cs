@@ -37,6 +37,11 @@ public class GamePage : TTUIPage
         {
             uiAnimation.PlayShowAnimation(callback);
         }
+        else if (callback != null)
+        {
+            // With no UIAnimation there is nothing to wait for.
+            callback();
+        }
     }
     
     protected void onHide(System.Action callback)
@@ -47,8 +52,12 @@ public class GamePage : TTUIPage
         }
 		else           
         {
-            // With no UIAnimation the page closes at once, and this path never calls the callback.
+            // With no UIAnimation the page closes at once, then the callback runs.
             Hide();
+            if (callback != null)
+            {
+                callback();
+            }
         }
     }
     

@@ -170,12 +170,17 @@ public class LifePage : GamePage
     }
 
     /// <summary>
-    /// Adds one life and redraws. If no video is available it just hides the button.
+    /// Plays the rewarded video, then adds one life and redraws. If no video is available it just
+    /// hides the button.
     /// </summary>
     public void OnVideoClick()
     {
         if (CanShowVideoButton())
         {
+            SDKData data = new SDKData();
+            data.ID = 3;
+            data.stringValue = "exit";
+            AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(data.ID, data));
             PowerManager.main.AddPower(1);
             SetPowerShowType();
         }

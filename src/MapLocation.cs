@@ -67,8 +67,8 @@ public class MapLocation : MonoBehaviour
         for (int i = 0; i < size; i++)
         {
             int level = startLevel + i + 1;
-            // A folder with one spot or none gets no buttons at all, leaving the lookup empty.
-            if (buttons.childCount <= 1)
+            // A folder with no spots gets no buttons at all, leaving the lookup empty.
+            if (buttons.childCount < 1)
             {
                 return;
             }

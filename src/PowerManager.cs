@@ -219,6 +219,8 @@ public class PowerManager : MonoBehaviour
         {
             if (PowerState == PowerState.UnLimit)
             {
+                // The stored end date ends too, so a restart does not bring the period back.
+                UnLimitEndDate = DateTime.Now;
                 PowerState = PowerState.Normal;
             }
             return;
@@ -397,13 +399,15 @@ public class PowerManager : MonoBehaviour
                 leftNextSecond = (leftNextSecond -= 1) < 0 ? 0 : leftNextSecond;
                 EventManager.main.Fire(this, new OnPowerTimerChanged(leftNextSecond));
             }
-            // Checked every frame, but leftNextSecond only changes on a tick, so a unit is added
-            // at most once per recovery interval.
+            // Checked every frame, but leftNextSecond only changes on a tick. Every interval that
+            // passed since the recovery date (time away from Update) adds a unit, and the next
+            // recovery keeps to the same rhythm.
             if (leftNextSecond <= 0)
             {
-                leftNextSecond = PLAYER_POWER_RECOVER;
-                nextRecoverDate = DateTime.Now.AddSeconds(PLAYER_POWER_RECOVER);
-                AddPower(1);
+                int recovered = 1 + (int)(DateTime.Now - nextRecoverDate).TotalSeconds / PLAYER_POWER_RECOVER;
+                nextRecoverDate = nextRecoverDate.AddSeconds(recovered * PLAYER_POWER_RECOVER);
+                AddPower(recovered);
+                leftNextSecond = (int)(nextRecoverDate - DateTime.Now).TotalSeconds;
             }
         }
         #endregion
@@ -551,9 +555,10 @@ public class PowerManager : MonoBehaviour
         if (oldValue != CurrentPowerCount)
         {
             EventManager.main.Fire(this, new OnPowerCountChanged(PlayerPrefs.GetInt(KEY_POWER_COUNT, 0)));
-            // The full-power date is moved to now plus the missing units' time, so spending 2 from
-            // full gives now + 600 s.
-            NoteRecoverDate(DateTime.Now.AddSeconds((MAX_POWER_COUNT - CurrentPowerCount) * PLAYER_POWER_RECOVER));
+            // The full-power date is the next recovery date plus the other missing units' time, so
+            // spending 2 from full gives now + 600 s and the running countdown is kept.
+            if (CurrentPowerCount < MAX_POWER_COUNT)
+                NoteRecoverDate(nextRecoverDate.AddSeconds((MAX_POWER_COUNT - CurrentPowerCount - 1) * PLAYER_POWER_RECOVER));
         }
 
         // At full power the full-power date is overwritten with now.

@@ -16,7 +16,8 @@ public class RankItemData : IComparable<RankItemData>
         try
         {
 			
-			if (dataList == null)
+			// An empty list takes the entry as a missing one does: there is no lowest row to beat.
+			if (dataList == null || dataList.Count == 0)
 			{
                 //数据集为null,
 				if (other == null)
@@ -87,9 +88,8 @@ public class RankItemData : IComparable<RankItemData>
 			}
 			
 			// A listed `other` keeps its new rank; otherwise it takes its old row's rank. When the
-			// player was neither listed nor entered now, myDataInList is null: this line then throws
-			// and the catch returns the list with ranks already set, leaving other.rank unchanged.
-			if (!dataList.Contains(other))
+			// player was neither listed nor entered now, other.rank stays unchanged.
+			if (!dataList.Contains(other) && myDataInList != null)
 				other.rank = myDataInList.rank;
 			
             return dataList;

@@ -15,6 +15,9 @@ public static class NativeSdk
     // Every ad kind is ready unless a test says otherwise.
     public static bool AdsReady = true;
 
+    // Placements whose video is not ready, though other ads are (a test sets them).
+    public static HashSet<string> VideosNotReady = new HashSet<string>();
+
     private static bool purchasePaid;
 
     public static void SetPurchasePaid(bool paid)
@@ -26,6 +29,7 @@ public static class NativeSdk
     {
         AdsReady = true;
         purchasePaid = false;
+        VideosNotReady.Clear();
         Calls.Clear();
     }
 
@@ -60,7 +64,7 @@ public static class NativeSdk
         }
     }
 
-    public static bool HasVideo(string placement) { return AdsReady; }
+    public static bool HasVideo(string placement) { return AdsReady && !VideosNotReady.Contains(placement); }
     public static bool HasNative(string placement) { return AdsReady; }
     public static bool HasMore() { return AdsReady; }
     public static bool HasOffer(int type, bool flag) { return AdsReady; }

@@ -1,6 +1,7 @@
 // Lives over time (PowerManager) and the rules the map, level select, bars and lives page rest on:
 // lives worked out from the saved date, unlimited periods added and ended, the lives page's layouts.
 using System;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -37,9 +38,36 @@ public class LivesRuleTests
         Scene.Start(run: 1.1f);
         Assert.Equal(lives, PowerManager.main.CurrentPowerCount);
         Assert.InRange(PowerManager.main.LeftNextSecond, nextLifeIn - 2, nextLifeIn);
-        DateTime full = PowerManager.main.GetDateFromStore(PowerManager.KEY_POWER_YEAR, PowerManager.KEY_POWER_MONTH,
+        Assert.InRange((FullDate() - DateTime.Now).TotalSeconds, fullInAfterStart - 3, fullInAfterStart + 1);
+    }
+
+    /// <summary>
+    /// A life spent while one is coming back keeps that countdown in the saved full date; time away
+    /// from the player loop (the app paused) brings back a life for each interval that passed.
+    /// </summary>
+    [Fact]
+    public void SpentLifeAndPausedTimeKeepTheCountdown()
+    {
+        Scene.Reset();
+        Scene.SaveLivesFullIn(700);
+        Scene.Start(run: 1.1f);
+        PowerManager power = PowerManager.main;
+        Assert.True(power.CostPower());
+        Assert.Equal(1, power.CurrentPowerCount);
+        Assert.InRange((FullDate() - DateTime.Now).TotalSeconds, 995, 1001);
+
+        typeof(PowerManager).GetField("m_NextRecoverDate", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(power, DateTime.Now.AddSeconds(-700));
+        Host.Run(1.1f);
+        Assert.Equal(4, power.CurrentPowerCount);
+        Assert.InRange(power.LeftNextSecond, 197, 200);
+        Assert.InRange((FullDate() - DateTime.Now).TotalSeconds, 197, 201);
+    }
+
+    static DateTime FullDate()
+    {
+        return PowerManager.main.GetDateFromStore(PowerManager.KEY_POWER_YEAR, PowerManager.KEY_POWER_MONTH,
             PowerManager.KEY_POWER_DAY, PowerManager.KEY_POWER_HOUR, PowerManager.KEY_POWER_MINUTE, PowerManager.KEY_POWER_SECOND, 0);
-        Assert.InRange((full - DateTime.Now).TotalSeconds, fullInAfterStart - 3, fullInAfterStart + 1);
     }
 
     [Fact]
@@ -60,6 +88,11 @@ public class LivesRuleTests
         Scene.Start();
         Assert.Equal(PowerState.UnLimit, PowerManager.main.PowerState);
         Assert.InRange(PowerManager.main.LeftUnLimitEndSecond, 3590, 3600);
+        PowerManager.main.SetUnLimitTime(0);
+        Assert.Equal(PowerState.Normal, PowerManager.main.PowerState);
+        Scene.Restart();
+        Scene.Start();
+        Assert.Equal(PowerState.Normal, PowerManager.main.PowerState);
 
         Scene.Reset();
         SaveUnlimited(-7200, -1);
@@ -116,6 +149,7 @@ public class LivesRuleTests
         Scene.LevelList();
         Scene.Click("LifeBar");
         Scene.Click("LifePage(Clone)/Frame/Button-Video");
+        Assert.Equal("exit", (string)Assert.Single(Scene.Calls(3))["stringValue"]);
         Assert.Equal(1, PowerManager.main.CurrentPowerCount);
         Assert.Equal("1", Scene.Text("LifePage(Clone)/Frame/Icon/Text"));
         Assert.True(Scene.Shown("LifePage(Clone)/Frame/Button-Ok"));

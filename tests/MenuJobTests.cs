@@ -161,6 +161,13 @@ public class MenuJobTests
         Scene.Click("Location1/Buttons/4/LevelButton(Clone)");
         Assert.Equal("Level - 4", Scene.Text("LevelSelectPage(Clone)/Frame/Tittle/Text"));
 
+        // A section with a single level spot gets its button too.
+        var section = new GameObject("OneSpot");
+        var spots = new GameObject("Buttons");
+        spots.transform.SetParent(section.transform);
+        new GameObject("1").transform.SetParent(spots.transform);
+        Assert.NotNull(section.AddComponent<MapLocation>().GetLevelButton(1));
+
         Scene.Reset();
         InitScript.SetContinueLoginRewardGot(DateTime.Now, true);
         InitScript.SetCurrentLevel(4);

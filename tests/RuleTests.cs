@@ -34,6 +34,13 @@ public class RuleTests
         Assert.Equal(shownScore, me.score);
     }
 
+    [Fact]
+    public void RankCombineDataEmptyListTakesThePlayer()
+    {
+        var me = new RankItemData { playerId = "me", score = "5" };
+        Assert.Equal(new[] { me }, RankItemData.CombineData(new List<RankItemData>(), me));
+    }
+
     /// <summary>
     /// Claims on consecutive days up to yesterday make today the next day; a gap starts again at
     /// day 1; day 8 wraps to the first cell.

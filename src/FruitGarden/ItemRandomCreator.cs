@@ -108,9 +108,9 @@ namespace FruitGarden
 				itemNum = Mathf.FloorToInt((float)remain / (float)colorLimit);
 			}
 
-			// When any remainder is left, one extra slot goes to every colour. This includes named
-			// colours, so the list can run past 100 entries.
-			int xx = remain % colorLimit;
+			// The remainder of the even split goes one slot each to the first of the colours it was
+			// divided among, so the list holds 100 entries.
+			int xx = unFlagColorCount > 0 ? remain % unFlagColorCount : remain % colorLimit;
 
 			for (int i = 0; i < colorLimit; i++)
 			{
@@ -125,9 +125,12 @@ namespace FruitGarden
 
             if (xx > 0)
             {
-                for (int i = 0; i < colorLimit; i++)
+                for (int i = 0; i < colorLimit && xx > 0; i++)
                 {
+                    if (unFlagColorCount > 0 && colorFlag.Contains(i))
+                        continue;
                     probabilityMap.Add(itemDatas[i]);
+                    xx--;
                 }
             }
 		}

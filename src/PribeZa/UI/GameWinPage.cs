@@ -484,6 +484,10 @@ namespace PribeZa.UI
         }
         void OnColseClick() 
         {
+            if (handling)
+                return;
+            // Stops a double tap from leaving the board twice.
+            handling = true;
             GlobalDelegate.OnButtonClick();
             current_coinsReward.SetActive(false);
             onHide((RectTransform)this.transform, () =>
@@ -518,7 +522,7 @@ namespace PribeZa.UI
         void OnVideox2Click() 
         {
             //播放视频
-            if (ADState.hasVideo("appout"))
+            if (ADState.hasVideo("success"))
             {
                 SDKData data = new SDKData();
                 data.ID = 3;

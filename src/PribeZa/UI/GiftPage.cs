@@ -98,6 +98,7 @@ namespace PribeZa.UI
         {
             // Tapping is locked until the intro animation on track 0 completes.
             canClickGift = false;
+            IsPlaying = false;
             button_gift.interactable = true;
             button_get.gameObject.SetActive(true);
             button_play.gameObject.SetActive(false);
@@ -143,6 +144,8 @@ namespace PribeZa.UI
 
         void OnGetClick()
         {
+            if (!canClickGift)
+                return;
             // The reward is granted when this track-2 animation completes, not on the click
             // itself.
             giftSpine.AnimationState.SetAnimation(2, "animation3_3", false);
@@ -224,6 +227,10 @@ namespace PribeZa.UI
 
         void OnCloseClick()
         {
+            // A second tap while the frame shrinks would start the level twice.
+            if (IsPlaying)
+                return;
+            IsPlaying = true;
             GlobalDelegate.OnButtonClick();
             // The frame shrinks first; the level starts and the page hides only when the tween
             // ends, and the scale is put back to 1 so the next Active shows it at full size.
