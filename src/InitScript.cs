@@ -176,7 +176,7 @@ public static class InitScript
         return PlayerPrefs.GetInt(KEY_GAME_WIN_REWARD + level, 0) == 1;
     }
 
-    public static void SetHasGetGameWinRewrd(int level)
+    public static void SetHasGetGameWinReward(int level)
     {
         PlayerPrefs.SetInt(KEY_GAME_WIN_REWARD + level, 1);
     }

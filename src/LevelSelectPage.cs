@@ -160,15 +160,15 @@ public class LevelSelectPage : GamePage
         {
             if (PowerManager.main.PowerState == PowerState.Limit)
             {
-                LevelManager.Instance.StratGamePowerType = 1;
+                LevelManager.Instance.StartGamePowerType = 1;
             }
             else if (PowerManager.main.PowerState == PowerState.UnLimit)
             {
-                LevelManager.Instance.StratGamePowerType = 2;
+                LevelManager.Instance.StartGamePowerType = 2;
             }
             else
             {
-                LevelManager.Instance.StratGamePowerType = 0;
+                LevelManager.Instance.StartGamePowerType = 0;
             }
             AppFacade.Instance.SendMessageCommand("StartGame", DataNode.CurrentSelectLevel);
         }

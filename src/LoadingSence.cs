@@ -60,14 +60,14 @@ public class LoadingSence : MonoBehaviour, INeedPreLoad
         m_NextFire = 0f;
         slider.value = 0f;
 
-        EventManager.main.Subscribe(OnLoadingSenceProcessArgs.EventId, OnLoadingSence);
+        EventManager.main.Subscribe(OnLoadingSceneProcessArgs.EventId, OnLoadingScene);
         Initialize();
-        StartLoadSenceAsync();
+        StartLoadSceneAsync();
     }
 
-    public void StartLoadSenceAsync()
+    public void StartLoadSceneAsync()
     {
-        StartCoroutine(LoadSenceAsync());
+        StartCoroutine(LoadSceneAsync());
     }
 
     private void Update()
@@ -79,23 +79,23 @@ public class LoadingSence : MonoBehaviour, INeedPreLoad
         loading = false;
     }
 
-    private IEnumerator LoadSenceAsync()
+    private IEnumerator LoadSceneAsync()
     {
         yield return new WaitForEndOfFrame();
         m_AsyncOperation = SceneManager.LoadSceneAsync(m_SenceName);
-        // Keeps the new scene inactive until OnLoadingSence sees both the load finished and a
+        // Keeps the new scene inactive until OnLoadingScene sees both the load finished and a
         // reported process of 1.
         m_AsyncOperation.allowSceneActivation = false;
         loading = true;
         yield return m_AsyncOperation;
     }
 
-    private void OnLoadingSence(object sender, BaseEventArgs args)
+    private void OnLoadingScene(object sender, BaseEventArgs args)
     {
-        var e = args as OnLoadingSenceProcessArgs;
+        var e = args as OnLoadingSceneProcessArgs;
         if (e == null)
         {
-            Debug.LogError("EventArgs is not type of [OnLoadingSenceProcessArgs]");
+            Debug.LogError("EventArgs is not type of [OnLoadingSceneProcessArgs]");
             return;
         }
 
@@ -117,7 +117,7 @@ public class LoadingSence : MonoBehaviour, INeedPreLoad
     private void OnDestroy()
     {
         // Unsubscribes so the event manager stops calling into a destroyed object.
-        EventManager.main.UnSubscribe(OnLoadingSenceProcessArgs.EventId, OnLoadingSence);
+        EventManager.main.UnSubscribe(OnLoadingSceneProcessArgs.EventId, OnLoadingScene);
     }
 
 }

@@ -10,7 +10,7 @@ public class NativePosition : MonoBehaviour
         get { return new Vector2(transform.position.x, transform.position.y); }
     }
 
-    public float NativeWeight
+    public float NativeWidth
     {
         get { return ((RectTransform)transform).sizeDelta.x; }
     }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Follows what is loading before the game starts. Each frame until all is done it reports the mean
-/// progress of the items (a done item counts 1) as OnLoadingSenceProcessArgs and "PreloadProgress";
+/// progress of the items (a done item counts 1) as OnLoadingSceneProcessArgs and "PreloadProgress";
 /// when all are done it sends "PreloadComplete" once.
 /// </summary>
 public class PreLoadManager : Manager
@@ -54,7 +54,7 @@ public class PreLoadManager : Manager
         }
         float progress = sum / m_Items.Count;
 
-        EventManager.main.Fire(this, new OnLoadingSenceProcessArgs(progress));
+        EventManager.main.Fire(this, new OnLoadingSceneProcessArgs(progress));
         AppFacade.Instance.SendMessageCommand("PreloadProgress", progress);
 
         if (allDone)

@@ -75,7 +75,7 @@ namespace FruitGarden {
 
                             // Fires the converted squares one after another, 0.2 s apart; the
                             // sudoku branch uses 0.25 s and true.
-                            LevelManager.Instance.ShundXuInternalCrashItem(squarelist, 0.2f,false);
+                            LevelManager.Instance.ShunXuInternalCrashItem(squarelist, 0.2f,false);
 
                         });
 
@@ -95,7 +95,7 @@ namespace FruitGarden {
                             }
 
 
-                            LevelManager.Instance.ShundXuInternalCrashItem(squarelist, 0.25f,true);
+                            LevelManager.Instance.ShunXuInternalCrashItem(squarelist, 0.25f,true);
 
                         });
 

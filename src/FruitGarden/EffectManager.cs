@@ -80,7 +80,7 @@ namespace FruitGarden
         /// <summary>
         /// A named effect on a piece, following it.
         /// </summary>
-        public void AddParticelAtTrans(string name, Transform trans)
+        public void AddParticleAtTrans(string name, Transform trans)
         {
             Play(name, trans.position, trans, PARTICLE_TIME);
         }

@@ -345,18 +345,18 @@ namespace FruitGarden {
 
                 LevelManager.Instance.GameState = GameState.TWEENING;
                 animator.SetTrigger("compound");
-                EffectManager.Instance.AddParticelAtTrans(EffectName.SYNTHETISE, this.transform);               
+                EffectManager.Instance.AddParticleAtTrans(EffectName.SYNTHETISE, this.transform);               
             } else if (animName == "ChangeToStripe") {
                 tweening = true;
 
                 animator.SetTrigger("compound");
-                EffectManager.Instance.AddParticelAtTrans(EffectName.SYNTHETISE, this.transform);
+                EffectManager.Instance.AddParticleAtTrans(EffectName.SYNTHETISE, this.transform);
             } else if (animName == "ChangetoColorful") {
                 tweening = true;
 
                 LevelManager.Instance.GameState = GameState.TWEENING;
                 transform.DOShakeScale(1.0f, 0.2f, 10, 90, true).OnComplete(onComplete);
-                EffectManager.Instance.AddParticelAtTrans(EffectName.SYNTHETISE, this.transform);
+                EffectManager.Instance.AddParticleAtTrans(EffectName.SYNTHETISE, this.transform);
             } else if (animName == "ChangeToVirus") {
                 tweening = true;
                 LevelManager.Instance.GameState = GameState.TWEENING;

@@ -85,10 +85,10 @@ namespace FruitGarden
 
 			// Whatever budget the configured entries leave is spread over the colours they did not
 			// name.
-			CreateDeafultData(remain);
+			CreateDefaultData(remain);
 		}
 
-		private void CreateDeafultData(int remain)
+		private void CreateDefaultData(int remain)
 		{
 			if (genList == null)
             {
@@ -110,7 +110,7 @@ namespace FruitGarden
 
 			// The remainder of the even split goes one slot each to the first of the colours it was
 			// divided among, so the list holds 100 entries.
-			int xx = unFlagColorCount > 0 ? remain % unFlagColorCount : remain % colorLimit;
+			int leftover = unFlagColorCount > 0 ? remain % unFlagColorCount : remain % colorLimit;
 
 			for (int i = 0; i < colorLimit; i++)
 			{
@@ -123,14 +123,14 @@ namespace FruitGarden
 				}
 			}
 
-            if (xx > 0)
+            if (leftover > 0)
             {
-                for (int i = 0; i < colorLimit && xx > 0; i++)
+                for (int i = 0; i < colorLimit && leftover > 0; i++)
                 {
                     if (unFlagColorCount > 0 && colorFlag.Contains(i))
                         continue;
                     probabilityMap.Add(itemDatas[i]);
-                    xx--;
+                    leftover--;
                 }
             }
 		}

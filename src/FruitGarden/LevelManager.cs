@@ -26,7 +26,7 @@ namespace FruitGarden
         /// <summary>
         /// Life mode the level was started in: 1 limited, 2 unlimited, 0 other.
         /// </summary>
-        public int StratGamePowerType;
+        public int StartGamePowerType;
 
         private GameObject board;
         private Square[,] squares;
@@ -466,7 +466,7 @@ namespace FruitGarden
         /// Hits the squares one after another, interval apart, holding the tween flag until the
         /// last one is done.
         /// </summary>
-        public void ShundXuInternalCrashItem(List<Square> squares, float interval, bool es)
+        public void ShunXuInternalCrashItem(List<Square> squares, float interval, bool es)
         {
             SetTweenFlag(true);
             StartCoroutine(CrashOneByOne(squares, interval, es));

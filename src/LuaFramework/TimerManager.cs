@@ -24,7 +24,7 @@ namespace LuaFramework {
         public int count;
         public float delay;
         public object arg;
-        public float remian;
+        public float remain;
         /// <summary>
         /// By default there is no delay and a count of one.
         /// </summary>
@@ -33,8 +33,8 @@ namespace LuaFramework {
             this.callback = callback;
             this.delay = delay;
             this.count = count;
-            // remian starts equal to delay, so the first countdown covers the full delay.
-            this.remian = delay;
+            // remain starts equal to delay, so the first countdown covers the full delay.
+            this.remain = delay;
         }
     }
 }

@@ -116,11 +116,11 @@ namespace PribeZa.UI
             coinsReward_adv = transform.Find("Frame-adv/coinReward").gameObject;
             button_next.onClick.AddListener(OnNextClick);
             button_retry.onClick.AddListener(OnRetryClick);
-            button_close.onClick.AddListener(OnColseClick);
+            button_close.onClick.AddListener(OnCloseClick);
             button_videox2.onClick.AddListener(OnVideox2Click);
             button_next_adv.onClick.AddListener(OnNextClick);
             button_retry_adv.onClick.AddListener(OnRetryClick);
-            button_close_adv.onClick.AddListener(OnColseClick);
+            button_close_adv.onClick.AddListener(OnCloseClick);
             button_videox2_adv.onClick.AddListener(OnVideox2Click);
             giftAnimation = frame.Find("coinReward/gift").GetComponent<SkeletonGraphic>();
             giftAnimation_adv = frame_adv.Find("coinReward/gift").GetComponent<SkeletonGraphic>();
@@ -146,7 +146,7 @@ namespace PribeZa.UI
                     current_videox2.gameObject.SetActive(false);
                     int XCoinRewardNum = rewardCount * 2;
                     InitScript.AddCoinsCount(XCoinRewardNum);
-                    InitScript.SetHasGetGameWinRewrd(level);
+                    InitScript.SetHasGetGameWinReward(level);
                     AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
                     break;
             }
@@ -192,7 +192,7 @@ namespace PribeZa.UI
             {
                 // 显示原生广告
                 Vector2 pos = nativePosition.NativePos;
-                NativeInfo info = new NativeInfo(pos.x, pos.y, nativePosition.NativeWeight, nativePosition.NativeHeight);
+                NativeInfo info = new NativeInfo(pos.x, pos.y, nativePosition.NativeWidth, nativePosition.NativeHeight);
                 AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(17, info));
                 frame.gameObject.SetActive(false);
                 frame_adv.gameObject.SetActive(true);
@@ -482,7 +482,7 @@ namespace PribeZa.UI
                 Hide();
             });
         }
-        void OnColseClick() 
+        void OnCloseClick() 
         {
             if (handling)
                 return;
@@ -506,7 +506,7 @@ namespace PribeZa.UI
             {
                 var XCoinRewardNum = rewardCount;
                 InitScript.AddCoinsCount(XCoinRewardNum);
-                InitScript.SetHasGetGameWinRewrd(level);
+                InitScript.SetHasGetGameWinReward(level);
                 AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
             }
             AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(5, null));
@@ -535,7 +535,7 @@ namespace PribeZa.UI
             }
             else
             {
-                OnColseClick();
+                OnCloseClick();
             }
         }
 

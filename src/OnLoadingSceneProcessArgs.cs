@@ -1,13 +1,13 @@
-public class OnLoadingSenceProcessArgs : BaseEventArgs
+public class OnLoadingSceneProcessArgs : BaseEventArgs
 {
     /// <summary>
     /// The type's hash code is the event id; senders and subscribers must use this same value.
     /// </summary>
-    public static readonly int EventId = typeof(OnLoadingSenceProcessArgs).GetHashCode();
+    public static readonly int EventId = typeof(OnLoadingSceneProcessArgs).GetHashCode();
 
     private float m_Process;
 
-    public OnLoadingSenceProcessArgs(float process)
+    public OnLoadingSceneProcessArgs(float process)
     {
         m_Process = process;
     }

@@ -1,4 +1,4 @@
-namespace AdjsutTapper
+namespace AdjustTapper
 {
     /// <summary>
     /// Base of an analytics event's settings: how it is counted and the event's id with the service.

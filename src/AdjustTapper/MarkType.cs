@@ -1,4 +1,4 @@
-namespace AdjsutTapper
+namespace AdjustTapper
 {
     /// <summary>
     /// How an analytics event is counted: a plain event or one carrying revenue.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace AdjsutTapper
+namespace AdjustTapper
 {
     public class AdjustEventConfig : TapperEventDataBase
     {
