@@ -107,7 +107,7 @@ public class Butterfly : MiddleItem,INotNeedCollectOnDestroy {
     void HandleItemCollect() {
         // Without the gameplay page or a goal slot for this piece there is nothing to fly to, and
         // the goal count is not reduced either.
-        var gameplayPageRef = PribeZa.UI.TTUIPage.GetPage<PribeZa.UI.GamePlayPage>() as PribeZa.UI.GamePlayPage;
+        var gameplayPageRef = PribeZa.UI.TTUIPage.GetPage<PribeZa.UI.GamePlayPage>();
         if (gameplayPageRef == null) {
             return;
         }
@@ -120,7 +120,7 @@ public class Butterfly : MiddleItem,INotNeedCollectOnDestroy {
 
         //目标相对于world的坐标
         Vector2 targetCoord = Vector2.zero;
-        Vector2 sourceCoord = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+        Vector2 sourceCoord = Camera.main.WorldToScreenPoint(transform.position);
         // Converts the butterfly's world position into the local space of the goal slot so the
         // icon starts over the piece; the UI camera is needed because the canvas is rendered by a
         // camera.
@@ -146,8 +146,7 @@ public class Butterfly : MiddleItem,INotNeedCollectOnDestroy {
         // The goal count drops only when the flight finishes, not when the hit happens.
         rt.DOAnchorPos(imageTran.anchoredPosition, flyTime, false).OnComplete(
             delegate {
-                GameObject obj = newObj;
-                GameObject.Destroy(obj);
+                GameObject.Destroy(newObj);
         
                 LevelManager.Instance.SubTargetCount(this.baseData);
             } 

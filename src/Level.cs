@@ -112,11 +112,11 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, IComparable<Level
 
                     int starcount = InitScript.GetStarCount(realLevel);
 
-                    bool isact = starcount > 0 ? true : false;
+                    bool isact = starcount > 0;
                     starObjs[0].SetActive(isact);       //第一颗星
-                    isact = starcount > 1 ? true : false;
+                    isact = starcount > 1;
                     starObjs[1].SetActive(isact);       //第二颗星
-                    isact = starcount > 2 ? true : false;
+                    isact = starcount > 2;
                     starObjs[2].SetActive(isact);       //第三颗星
                 }
             }
@@ -205,11 +205,11 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, IComparable<Level
 
                 int starcount = InitScript.GetStarCount(m_Level);
 
-                bool isact = starcount > 0 ? true : false;
+                bool isact = starcount > 0;
                 starObjs[0].SetActive(isact);       //第一颗星
-                isact = starcount > 1 ? true : false;
+                isact = starcount > 1;
                 starObjs[1].SetActive(isact);       //第二颗星
-                isact = starcount > 2 ? true : false;
+                isact = starcount > 2;
                 starObjs[2].SetActive(isact);       //第三颗星
             }
             else
@@ -221,11 +221,11 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, IComparable<Level
 
                 int starcount = InitScript.GetStarCount(m_Level);
 
-                bool isact = starcount > 0 ? true : false;
+                bool isact = starcount > 0;
                 starObjs[0].SetActive(isact);       //第一颗星
-                isact = starcount > 1 ? true : false;
+                isact = starcount > 1;
                 starObjs[1].SetActive(isact);       //第二颗星
-                isact = starcount > 2 ? true : false;
+                isact = starcount > 2;
                 starObjs[2].SetActive(isact);       //第三颗星
             }
         }

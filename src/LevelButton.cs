@@ -27,7 +27,7 @@ public class LevelButton : MonoBehaviour
             // so the glow is recreated here if it was destroyed.
             if (m_LevelEffect == null)
             {
-                m_LevelEffect = Object.Instantiate(Resources.Load<GameObject>("Effects/Common/effect_rotation_glow")) as GameObject;
+                m_LevelEffect = Object.Instantiate(Resources.Load<GameObject>("Effects/Common/effect_rotation_glow"));
                 // Only the root object's layer is set; children keep their own.
                 m_LevelEffect.layer = LayerMask.NameToLayer("Map");
             }

@@ -85,7 +85,7 @@ public class LevelDataManager : MonoBehaviour, INeedPreLoad
     IEnumerator LoadLevelDataCor()
     {
         bool failed = false;
-        bool finished = failed;
+        bool finished = false;
         int level = 1;
 
         while (!finished)

@@ -30,9 +30,9 @@ public class LevelLeftBarPage : GamePage
         btn_rank = transform.Find("Rank").GetComponent<Button>();
         text_giftPackage_timer = btn_gift.transform.Find("Rect2/Text").GetComponent<Text>();
 
-        btn_gift.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGiftClick));
-        btn_rank.onClick.AddListener(new UnityEngine.Events.UnityAction(OnRankClick));
-        btn_task.onClick.AddListener(new UnityEngine.Events.UnityAction(OnTaskClick));
+        btn_gift.onClick.AddListener(OnGiftClick);
+        btn_rank.onClick.AddListener(OnRankClick);
+        btn_task.onClick.AddListener(OnTaskClick);
         m_TapperMgr = AppFacade.Instance.GetManager<TapperEventManager>("TapperEventManager");
     }
 
@@ -70,7 +70,7 @@ public class LevelLeftBarPage : GamePage
     /// </summary>
     public override void Hide()
     {
-        onHide((System.Action)null);
+        onHide(null);
     }
 
     public override void OnHideAnimationCompleted()

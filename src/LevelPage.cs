@@ -45,9 +45,9 @@ public class LevelPage : MonoBehaviour, LoopScrollView.UILoopItem, IView
         btn_gift2_open = transform.Find("StarRewards/gift2/open").gameObject;
         btn_gift3_open = transform.Find("StarRewards/gift3/open").gameObject;
 
-        btn_gift1_close.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGift1Click));
-        btn_gift2_close.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGift2Click));
-        btn_gift3_close.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGift3Click));
+        btn_gift1_close.onClick.AddListener(OnGift1Click);
+        btn_gift2_close.onClick.AddListener(OnGift2Click);
+        btn_gift3_close.onClick.AddListener(OnGift3Click);
 
         starsSlider = transform.Find("StarRewards/slider").GetComponent<Slider>();
     }
@@ -123,7 +123,7 @@ public class LevelPage : MonoBehaviour, LoopScrollView.UILoopItem, IView
         btn_gift3_open.SetActive(b3);
         btn_gift3_close.gameObject.SetActive(!b3);
         // Fraction of the group's stars: 30 of 60 sets the bar to 0.5.
-        starsSlider.value = (float)count / (float)starsSum;
+        starsSlider.value = (float)count / starsSum;
     }
 
     /// <summary>

@@ -30,9 +30,9 @@ public class LevelSelectPage : GamePage
         button_play = transform.Find("Frame/Button-Play").GetComponent<Button>();
         button_close = transform.Find("Frame/Button-Close").GetComponent<Button>();
 
-        CollectRoot = transform.Find("Frame/Collect/Root").transform;
+        CollectRoot = transform.Find("Frame/Collect/Root");
         targetObj = CollectRoot.Find("target").gameObject;
-        targetObj.gameObject.SetActive(false);
+        targetObj.SetActive(false);
         button_play.onClick.AddListener(OnPlayClick);
         button_close.onClick.AddListener(OnCloseClick);
         uiAnimation = go.GetComponent<UIAnimation>();
@@ -87,7 +87,7 @@ public class LevelSelectPage : GamePage
                 if (d != null)
                 {
                     var _tf = GameObject.Instantiate(targetObj, CollectRoot);
-                    _tf.gameObject.SetActive(true);
+                    _tf.SetActive(true);
                     _tf.transform.localScale = Vector3.one;
                     var _img = _tf.GetComponent<Image>();
                     _img.rectTransform.sizeDelta = new Vector2(68, 68);

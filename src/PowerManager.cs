@@ -483,8 +483,7 @@ public class PowerManager : MonoBehaviour
                 }
                 else
                 {
-                    int temp = CurrentPowerCount - 1;
-                    SetPowerCount(temp);
+                    SetPowerCount(CurrentPowerCount - 1);
                     return true;
                 }
             case PowerState.UnLimit:
@@ -541,8 +540,7 @@ public class PowerManager : MonoBehaviour
 
     private void SetPowerCount(int value)
     {
-        // Mathf.Clamp works on floats; the cast back is exact for values in this range.
-        value = (int)Mathf.Clamp(value, 0, MAX_POWER_COUNT);
+        value = Mathf.Clamp(value, 0, MAX_POWER_COUNT);
         int oldValue = CurrentPowerCount;
         PlayerPrefs.SetInt(KEY_POWER_COUNT, value);
         // Leaving full power starts the recovery countdown from now, since no countdown ran while

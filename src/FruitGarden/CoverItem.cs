@@ -30,13 +30,13 @@ namespace FruitGarden {
                 if (life == 0) {
                     Destroy(true);
                     baseData.hp = life;
-                    GlobalDelegate.OnItemExterCrash(this as Item);
+                    GlobalDelegate.OnItemExterCrash(this);
                     EffectManager.Instance.PlayParticle(baseData, this.transform.position, null);
                     return true;
                 } else if (life > 0) {
                     Refresh();
                     baseData.hp = life;
-                    GlobalDelegate.OnItemExterCrash(this as Item);
+                    GlobalDelegate.OnItemExterCrash(this);
                     EffectManager.Instance.PlayParticle(baseData, this.transform.position, null);
                     return true;
                 }

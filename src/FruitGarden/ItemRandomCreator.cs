@@ -101,11 +101,11 @@ namespace FruitGarden
 			{
 				// Example: remain 40 with 3 unnamed colours gives 13 slots each, and 1 slot is
 				// left over.
-				itemNum = Mathf.FloorToInt((float)remain / (float)unFlagColorCount);
+				itemNum = Mathf.FloorToInt((float)remain / unFlagColorCount);
 			}
 			else
 			{
-				itemNum = Mathf.FloorToInt((float)remain / (float)colorLimit);
+				itemNum = Mathf.FloorToInt((float)remain / colorLimit);
 			}
 
 			// The remainder of the even split goes one slot each to the first of the colours it was

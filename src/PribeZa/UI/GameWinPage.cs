@@ -144,8 +144,7 @@ namespace PribeZa.UI
                     hasWatchVideo = true;
                     currentCoinIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("x{0}", (rewardCount * 2).ToString());
                     current_videox2.gameObject.SetActive(false);
-                    int XCoinRewardNum = rewardCount * 2;
-                    InitScript.AddCoinsCount(XCoinRewardNum);
+                    InitScript.AddCoinsCount(rewardCount * 2);
                     InitScript.SetHasGetGameWinReward(level);
                     AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
                     break;
@@ -504,8 +503,7 @@ namespace PribeZa.UI
             // reward the level is already marked, so no further coins are added.
             if(!InitScript.GetHasGetGameWinReward(level))
             {
-                var XCoinRewardNum = rewardCount;
-                InitScript.AddCoinsCount(XCoinRewardNum);
+                InitScript.AddCoinsCount(rewardCount);
                 InitScript.SetHasGetGameWinReward(level);
                 AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
             }
@@ -559,7 +557,7 @@ namespace PribeZa.UI
             {
                 //为了确保动画最后一帧显示在视图上（动画idle状态的第一帧是空白的）
                 current_giftAnimation.AnimationState.SetAnimation(2, "animation3_2", true);
-                currentCoinIcon.gameObject.SetActive(true);
+                currentCoinIcon.SetActive(true);
                 currentCoinIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("x{0}", rewardCount.ToString());
             }
         }

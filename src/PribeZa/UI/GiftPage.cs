@@ -57,10 +57,10 @@ namespace PribeZa.UI
             prop = transform.Find("Frame/Prop");
             giftSpine = transform.Find("Frame/Gift_btn/Gift").GetComponent<SkeletonGraphic>();
             giftEffect = transform.Find("Frame/effect_lihe").gameObject;
-            button_get.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGetClick));
-            button_close.onClick.AddListener(new UnityEngine.Events.UnityAction(OnCloseClick));
-            button_play.onClick.AddListener(new UnityEngine.Events.UnityAction(OnPlayClick));
-            button_gift.onClick.AddListener(new UnityEngine.Events.UnityAction(OnGiftClick));
+            button_get.onClick.AddListener(OnGetClick);
+            button_close.onClick.AddListener(OnCloseClick);
+            button_play.onClick.AddListener(OnPlayClick);
+            button_gift.onClick.AddListener(OnGiftClick);
             giftEffect.SetActive(false);
             originPoint = frame.anchoredPosition;
             // Off-screen Y target for the frame; only the X of the resting position is kept.
@@ -208,7 +208,7 @@ namespace PribeZa.UI
                 prop.Find("colorful").gameObject.SetActive(true);
             }
             // The power-up is handed to LevelManager here as a single item with a coin count of 0.
-            LevelManager.Instance.GiftData = new BaseItemData((int)type, coinCount, 1);
+            LevelManager.Instance.GiftData = new BaseItemData(type, coinCount, 1);
         }
 
         public override void Hide()

@@ -57,20 +57,20 @@ namespace PribeZa.UI
             slider = m_LoadingBar.transform.Find("slider").GetComponent<Slider>();
             slider.value = 0;
 
-            m_Buttons.transform.Find("Button-Play").GetComponent<Button>().onClick.AddListener(new UnityEngine.Events.UnityAction(OnPlayClick));
+            m_Buttons.transform.Find("Button-Play").GetComponent<Button>().onClick.AddListener(OnPlayClick);
             btn_more = m_Buttons.transform.Find("Button-More").GetComponent<Button>();
-            btn_more.onClick.AddListener(new UnityEngine.Events.UnityAction(OnMoreClick));
+            btn_more.onClick.AddListener(OnMoreClick);
             btn_sound = m_Buttons.transform.Find("Button-Sound").GetComponent<Button>();
-            btn_sound.onClick.AddListener(new UnityEngine.Events.UnityAction(OnSoundClick));
+            btn_sound.onClick.AddListener(OnSoundClick);
             btn_music = m_Buttons.transform.Find("Button-Music").GetComponent<Button>();
-            btn_music.onClick.AddListener(new UnityEngine.Events.UnityAction(OnMusicClick));
+            btn_music.onClick.AddListener(OnMusicClick);
 
             btn_sound_mute = m_Buttons.transform.Find("Button-Sound-mute").GetComponent<Button>();
-            btn_sound_mute.onClick.AddListener(new UnityEngine.Events.UnityAction(OnSoundMuteClick));
+            btn_sound_mute.onClick.AddListener(OnSoundMuteClick);
             btn_music_mute = m_Buttons.transform.Find("Button-Music-mute").GetComponent<Button>();
-            btn_music_mute.onClick.AddListener(new UnityEngine.Events.UnityAction(OnMusicMuteClick));
+            btn_music_mute.onClick.AddListener(OnMusicMuteClick);
             btn_rank = m_Buttons.transform.Find("Button-Rank").GetComponent<Button>();
-            btn_rank.onClick.AddListener(new UnityEngine.Events.UnityAction(OnRankClick));
+            btn_rank.onClick.AddListener(OnRankClick);
 
 
             Controller.Instance.RegisterViewCommand(this, m_MessageList);

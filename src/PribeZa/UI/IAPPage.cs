@@ -41,7 +41,7 @@ namespace PribeZa.UI
             btn_close = transform.Find("Frame/Button-close").GetComponent<Button>();
             obj_freecoins = frame.Find("Scroll View/Viewport/Content/FreeCions").gameObject;
 
-            btn_close.onClick.AddListener(new UnityEngine.Events.UnityAction(OnCloseClick));
+            btn_close.onClick.AddListener(OnCloseClick);
         }
 
         public override void OnMessage(IMessage message)
@@ -75,7 +75,7 @@ namespace PribeZa.UI
         {
             base.Refresh();
             // The free-coins entry is shown only while that offer is available.
-            obj_freecoins.gameObject.SetActive(ADState.hasOffer((int)PayType.FreeCoins, true));
+            obj_freecoins.SetActive(ADState.hasOffer((int)PayType.FreeCoins, true));
         }
 
         void OnRateClick()
