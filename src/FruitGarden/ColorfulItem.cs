@@ -58,14 +58,14 @@ namespace FruitGarden {
                                 if (sqr != null && sqr.MiddleItem != null && !sqr.MiddleItem.destroying && (sqr.MiddleItem.baseData.id == (int)ItemType.MATCH || sqr.MiddleItem.baseData.id == (int)ItemType.SHADOW)) {
 
                                     // Range(0, 2) returns 0 or 1 because the int upper bound is
-                                    // exclusive, so each square has an even chance of data id 1 or
-                                    // 2.
+                                    // exclusive, so each square has an even chance of a stripe or
+                                    // a rocket.
                                     int randRocket = UnityEngine.Random.Range(0, 2);
                                     Item newItem = null;
                                     if (randRocket == 0) {
-                                        newItem = ItemFactory.Instance.CreateItem(new BaseItemData(1, match.color, 1));
+                                        newItem = ItemFactory.Instance.CreateItem(new BaseItemData((int)ItemType.STRIPE, match.color, 1));
                                     } else {
-                                        newItem = ItemFactory.Instance.CreateItem(new BaseItemData(2, match.color, 1));
+                                        newItem = ItemFactory.Instance.CreateItem(new BaseItemData((int)ItemType.ROCKET, match.color, 1));
                                     }
                                     sqr.AddItem(newItem);
                                     newItem.PlayAnimation("ChangeToStripe");
@@ -88,7 +88,7 @@ namespace FruitGarden {
 
                             foreach (Square sqr in squarelist) {
                                 if (sqr != null && sqr.MiddleItem != null && !sqr.MiddleItem.destroying && (sqr.MiddleItem.baseData.id == (int)ItemType.MATCH || sqr.MiddleItem.baseData.id == (int)ItemType.SHADOW)) {
-                                    Item sudokuItem = ItemFactory.Instance.CreateItem(new BaseItemData(7, match.color, 1));
+                                    Item sudokuItem = ItemFactory.Instance.CreateItem(new BaseItemData((int)ItemType.SUDOKU, match.color, 1));
                                     sqr.AddItem(sudokuItem);
                                     sudokuItem.PlayAnimation("ChangeToSudoku");
                                 }

@@ -21,9 +21,9 @@ namespace FruitGarden {
 
                 if (id == (int) ItemType.GENERATOR_ITEM) {
                     List<Item> emptyItemList = new List<Item>();
-                    // Up to genCnt (3) distinct random squares from pieces with id 0 are picked;
+                    // Up to genCnt (3) distinct random squares from match pieces are picked;
                     // each picked one leaves the list.
-                    List<Item> itemList = LevelManager.Instance.GetAllItemByID(0, false);
+                    List<Item> itemList = LevelManager.Instance.GetAllItemByID((int)ItemType.MATCH, false);
                     for (int i = genCnt; i > 0 && itemList.Count > 0; i --) {                        
                         int index = UnityEngine.Random.Range(0, itemList.Count);
                         Square square = itemList[index].square;

@@ -190,10 +190,10 @@ namespace FruitGarden {
         }
 
         /// <summary>
-        /// Data ids 1, 2 and 7 are the pieces a rainbow swap creates.
+        /// Stripes, rockets and sudokus are the pieces a rainbow swap creates.
         /// </summary>
         public bool IsSpecialEliminate() {
-            return baseData.id == 1 || baseData.id == 2 || baseData.id == 7;
+            return baseData.id == (int)ItemType.STRIPE || baseData.id == (int)ItemType.ROCKET || baseData.id == (int)ItemType.SUDOKU;
         }
 
         public void SetShake(bool flag) {

@@ -24,7 +24,7 @@ namespace FruitGarden
 
             for (int i = 0; i < itemDatas.Length; i++)
             {
-                itemDatas[i] = new BaseItemData(0, i, 1);
+                itemDatas[i] = new BaseItemData((int)ItemType.MATCH, i, 1);
             }
         }
 
@@ -52,7 +52,7 @@ namespace FruitGarden
 				{
 					var gen = genList[i];
 					var item = new BaseItemData(gen.itemData);
-					if (gen.itemData.id == 0)
+					if (gen.itemData.id == (int)ItemType.MATCH)
 					{
 						// Colour entries at or above the colour limit are dropped and take no
 						// share of the budget.
