@@ -18,7 +18,6 @@ public class LoginRewardManager : MonoBehaviour
 
     public int currentIndex = 0;
 
-    [SerializeField]
     private void Awake()
     {
         Initialized();

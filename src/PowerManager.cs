@@ -30,7 +30,7 @@ public class PowerManager : MonoBehaviour
 
     private static PowerManager _main;
 
-    #endregion Constants
+    #endregion Variables
 
     #region Properties
 
@@ -123,7 +123,7 @@ public class PowerManager : MonoBehaviour
         get { return CurrentPowerCount > 0 || PowerState == PowerState.UnLimit; }
     }
 
-    #endregion Properties
+    #endregion Other Properties
 
     #region Manage Properties
 

@@ -10,7 +10,7 @@ namespace Spine
         internal bool loop;
         internal float time;
 
-        public int trackIndex { get; internal set; }
+        internal int trackIndex;
         public int TrackIndex { get { return trackIndex; } }
     }
 

@@ -118,17 +118,17 @@ namespace PribeZa.UI
         /// </summary>
         private void OnGiftAnimationCompleted(Spine.TrackEntry entry)
         {
-            if (entry.trackIndex == 0)
+            if (entry.TrackIndex == 0)
             {
                 canClickGift = true;
                 // Idle loop runs on its own track so that it keeps playing after the intro ends.
                 giftSpine.AnimationState.SetAnimation(1, "animation3_2", true);
             }
-            else if (entry.trackIndex == 1)
+            else if (entry.TrackIndex == 1)
             {
 
             }
-            else if (entry.trackIndex == 2)
+            else if (entry.TrackIndex == 2)
             {
                 // The gift is granted only when an interstitial gift is available, or always in
                 // the editor.
