@@ -1,4 +1,4 @@
-// Rules the jobs rest on, outside lives and the board: the rank merge, the login day, the random
+// Rules the features rest on, outside lives and the board: the rank merge, the login day, the random
 // pieces' weights, a level file that fails to parse, and the pages' HideOther and ClosePage.
 using System;
 using System.Collections.Generic;

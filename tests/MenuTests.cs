@@ -1,4 +1,4 @@
-// One test per job that runs without the board (the screens, bars, pages, shop, rewards, data
+// One test per feature that runs without the board (the screens, bars, pages, shop, rewards, data
 // loading and buttons), each through the game's code as the scene joins it.
 using System;
 using System.Collections.Generic;
@@ -12,10 +12,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobTests
+public class MenuTests
 {
     [Fact]
-    public void Job01_HomeLoadingBarThenButtons()
+    public void HomeLoadingBarThenButtons()
     {
         Scene.Reset();
         Scene.Start(run: 0);
@@ -33,7 +33,7 @@ public class MenuJobTests
     [Theory]
     [InlineData(1)]
     [InlineData(3)]
-    public void Job02_LoginLoadsSceneThenGoesOn(int level)
+    public void LoginLoadsSceneThenGoesOn(int level)
     {
         Scene.Load("LoginPage", level);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -45,7 +45,7 @@ public class MenuJobTests
     [Theory]
     [InlineData(1)]
     [InlineData(3)]
-    public void Job03_HomePlay(int level)
+    public void HomePlay(int level)
     {
         Scene.Load("HomePage", level);
         Scene.Click("Buttons/Button-Play");
@@ -55,7 +55,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job04_SoundAndMusicToggles()
+    public void SoundAndMusicToggles()
     {
         Scene.Load();
         Scene.Click("Buttons/Button-Sound");
@@ -78,7 +78,7 @@ public class MenuJobTests
     [Theory]
     [InlineData("HomePage")]
     [InlineData("LoginPage")]
-    public void Job05_MoreAndRankCallTheSdk(string scene)
+    public void MoreAndRankCallTheSdk(string scene)
     {
         Scene.Load(scene, 5);
         AppFacade.Instance.SendMessageCommand("ShowHomePage", true);
@@ -95,7 +95,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job06_LevelList()
+    public void LevelList()
     {
         Scene.Reset();
         InitScript.SetStarCount(1, 3);
@@ -117,7 +117,7 @@ public class MenuJobTests
 
     /// <summary>A star gift: too few stars offer no Get; with the stars it is claimed once and stays open.</summary>
     [Fact]
-    public void Job06_StarGiftClaimedOnce()
+    public void StarGiftClaimedOnce()
     {
         Scene.Reset();
         for (int level = 1; level <= 7; level++) InitScript.SetStarCount(level, 3);
@@ -140,7 +140,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job07_WorldMapButtons()
+    public void WorldMapButtons()
     {
         Scene.Reset();
         InitScript.SetStarCount(1, 2);
@@ -178,7 +178,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job08_LevelSelect()
+    public void LevelSelect()
     {
         Scene.Reset();
         InitScript.SetContinueLoginRewardGot(DateTime.Now, true);
@@ -203,7 +203,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job09_TopBar()
+    public void TopBar()
     {
         Scene.Reset();
         InitScript.AddCoinsCount(120);
@@ -225,7 +225,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job10_LeftBar()
+    public void LeftBar()
     {
         Scene.Reset();
         Scene.LevelList();
@@ -251,7 +251,7 @@ public class MenuJobTests
     [Theory]
     [InlineData(1000, 5, 100)]
     [InlineData(899, 0, 899)]
-    public void Job11_LivesPageBuy(int coins, int lives, int coinsLeft)
+    public void LivesPageBuy(int coins, int lives, int coinsLeft)
     {
         Scene.Reset();
         InitScript.AddCoinsCount(coins);
@@ -271,7 +271,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job12_Shop()
+    public void Shop()
     {
         Scene.Reset();
         Scene.LevelList();
@@ -304,7 +304,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job13_RewardsPage()
+    public void RewardsPage()
     {
         Scene.Reset();
         Scene.LevelList();
@@ -325,7 +325,7 @@ public class MenuJobTests
     [Theory]
     [InlineData(false, 50)]
     [InlineData(true, 100)]
-    public void Job14_DailyLoginReward(bool twice, int coins)
+    public void DailyLoginReward(bool twice, int coins)
     {
         Scene.Reset();
         Scene.LevelList(rewardTaken: false);
@@ -349,7 +349,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job15_RankPage()
+    public void RankPage()
     {
         Scene.Reset();
         Scene.LevelList(6);
@@ -372,7 +372,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job22_LevelAndItemDataLoad()
+    public void LevelAndItemDataLoad()
     {
         Scene.Load();
         int files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels"), "*.json").Length;
@@ -385,7 +385,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void Job23_PressAnimationAndDragThroughShopItem()
+    public void PressAnimationAndDragThroughShopItem()
     {
         Scene.Load();
         GameObject play = Scene.Find("Buttons/Button-Play");
