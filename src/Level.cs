@@ -155,7 +155,7 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, IComparable<Level
 
     void OnButtonClick()
     {
-        if (father != null && father.Tweening == true) { return; }
+        if (father != null && father.Tweening) { return; }
 
         GlobalDelegate.OnButtonClick();
         // This uses the same formula as RealLevel, so the started level matches the number shown

@@ -12,7 +12,7 @@ using PribeZa.UI;
 /// </summary>
 public class LevelSelectPage : GamePage
 {
-    private Text tittleText;
+    private Text titleText;
     private Button button_play;
     private Button button_close;
     private Transform CollectRoot;
@@ -26,7 +26,7 @@ public class LevelSelectPage : GamePage
     public override void Awake(GameObject go)
     {
         base.Awake(go);
-        tittleText = transform.Find("Frame/Tittle/Text").GetComponent<Text>();
+        titleText = transform.Find("Frame/Tittle/Text").GetComponent<Text>();
         button_play = transform.Find("Frame/Button-Play").GetComponent<Button>();
         button_close = transform.Find("Frame/Button-Close").GetComponent<Button>();
 
@@ -67,7 +67,7 @@ public class LevelSelectPage : GamePage
     public override void Refresh()
     {
         base.Refresh();
-        tittleText.text = string.Format("Level - {0}", DataNode.CurrentSelectLevel);
+        titleText.text = string.Format("Level - {0}", DataNode.CurrentSelectLevel);
         // Only active children are destroyed; the inactive "target" template survives and is
         // reused below. Destroy is deferred, so childCount stays stable during the loop.
         for (int i = 0; i < CollectRoot.childCount; i++)

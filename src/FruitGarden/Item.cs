@@ -273,13 +273,13 @@ namespace FruitGarden {
                 if (m_Impuls.sqrMagnitude > 16f) {
                     m_Impuls = m_Impuls.normalized * 4f;                    
                 }
-                Vector3 deltaParency = m_Impuls * Time.deltaTime;
-                transform.position = transform.position + deltaParency;
-                currentDeltaPos += deltaParency;
+                Vector3 deltaPos = m_Impuls * Time.deltaTime;
+                transform.position = transform.position + deltaPos;
+                currentDeltaPos += deltaPos;
 
-                deltaParency = currentDeltaPos * Time.deltaTime;
-                transform.position = transform.position - deltaParency;
-                currentDeltaPos -= deltaParency;
+                deltaPos = currentDeltaPos * Time.deltaTime;
+                transform.position = transform.position - deltaPos;
+                currentDeltaPos -= deltaPos;
 
                 m_Impuls = m_Impuls - m_Impuls * Time.deltaTime; //速度慢慢变0
                 m_Impuls = m_Impuls - currentDeltaPos * 3f;

@@ -80,8 +80,8 @@ namespace PribeZa.UI
                     level_text.text = levelInfo.data.level.ToString();
                     break;
                 case "InterstitialGiftResp":
-                    SDKData sDKData = (SDKData)message.Body;
-                    switch (sDKData.Resp)
+                    SDKData sdkData = (SDKData)message.Body;
+                    switch (sdkData.Resp)
                     {
                         case 0:
 

@@ -118,8 +118,8 @@ namespace PribeZa.UI
                 packageName = (str + type);
             }
             info.stringValue = packageName;
-            MsgInfo pramsMsg = new MsgInfo(SDKMsgID.InAndroid, info);
-            m_SDKMgr.CallSDK(pramsMsg);
+            MsgInfo paramsMsg = new MsgInfo(SDKMsgID.InAndroid, info);
+            m_SDKMgr.CallSDK(paramsMsg);
         }
 
         public override void Hide()
