@@ -103,7 +103,7 @@ public class LevelPage : MonoBehaviour, LoopScrollView.UILoopItem, IView
         {
             Level info = m_LevelList[i];
             // Group numbers start at 0 with 20 levels per group: group 2, child 0 is level 41.
-            info.level = i + 1 + 20 * m_GroupNum;
+            info.level = i + 1 + PribeZa.UI.GameLevelPage.GROUP_SIZE * m_GroupNum;
             info.Refresh();
             int starCount = InitScript.GetStarCount(info.level);
             // A negative star count stands for a level with no result and counts as 0.

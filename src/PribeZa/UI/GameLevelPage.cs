@@ -13,7 +13,7 @@ namespace PribeZa.UI
         /// <summary>
         /// Levels in one LevelPage group.
         /// </summary>
-        const int GROUP_SIZE = 20;
+        public const int GROUP_SIZE = 20;
 
         LoopScrollView scrollView;
         GameObject levelPageView;

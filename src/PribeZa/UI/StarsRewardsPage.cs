@@ -56,13 +56,14 @@ namespace PribeZa.UI
         }
 
         /// <summary>
-        /// The group's stars counted as LevelPage counts them: 20 levels from group * 20 + 1, a
-        /// level with no result counting 0.
+        /// The group's stars counted as LevelPage counts them: GROUP_SIZE levels from the group's
+        /// first, a level with no result counting 0.
         /// </summary>
         int GetGroupStars(int group)
         {
             int count = 0;
-            for (int level = group * 20 + 1; level <= group * 20 + 20; level++)
+            int first = group * GameLevelPage.GROUP_SIZE + 1;
+            for (int level = first; level < first + GameLevelPage.GROUP_SIZE; level++)
             {
                 count += Mathf.Max(0, InitScript.GetStarCount(level));
             }
